@@ -1,0 +1,115 @@
+using System.Linq;
+using Microsoft.Xna.Framework.Audio;
+
+namespace Shadow_Thief.Audio
+{
+    /// <summary>
+    /// The static constructor captures ShadowThiefGame.Sounds on first use, so that sound bank must
+    /// be loaded before any member here is touched.
+    /// </summary>
+    static class SoundTrack
+    {
+
+        #region Fields
+        public const int NUMBER_OF_TRACKS = 1;
+
+        #region MERGE
+        static SoundBank sounds;
+
+        static Cue currentTrack;
+
+        public static int CurrentTrack;
+
+        public static bool EnableSoundTrack;
+        #endregion
+
+        #endregion
+
+        #region Initialization
+        static SoundTrack()
+        {
+            sounds = ShadowThiefGame.Sounds;
+            EnableSoundTrack = true;
+        }
+
+        //Initializes and starts the soundtrack.
+        public static void Initialize()
+        {
+            currentTrack = sounds.GetCue("Music");
+
+            StartTrack();
+        }
+
+        #endregion
+
+        #region Update
+        //Updates the soundtrack
+        public static void Update()
+        {
+            if (EnableSoundTrack)
+            {
+                if (currentTrack == null)
+                {
+                    StartTrack();
+                }
+                //If we reach the end of a soundtrack, start another one.
+                else if (!currentTrack.IsPlaying)
+                {
+                    StopTrack();
+                    StartTrack();
+                }
+            }
+            else if(currentTrack != null)
+            {
+                // Disabling the music stops and drops the cue; enabling it again starts a new one
+                // on the next Update.
+                StopTrack();
+            }
+        }
+        #endregion
+
+        #region Componment
+        //Starts a track from the coundbank.
+        public static void StartTrack()
+        {
+            if (currentTrack != null && currentTrack.IsPlaying)
+            {
+                StopTrack();
+            }
+            
+            // With NUMBER_OF_TRACKS at 1, Next(1) always returns 0.
+            int newTrack = ShadowThiefGame.random.Next(NUMBER_OF_TRACKS);
+
+            CurrentTrack = newTrack;
+
+            currentTrack = sounds.GetCue("Music");
+            currentTrack.Play();
+        }
+
+        //Start a particular track from the soundbank.
+        public static void StartTrack(int track)
+        {
+            if (currentTrack != null && currentTrack.IsPlaying)
+            {
+                StopTrack();
+            }
+            
+            currentTrack = sounds.GetCue("Music");
+            
+            CurrentTrack = track;
+            
+            currentTrack.Play();
+        }
+
+        //Stops a playing track.
+        public static void StopTrack()
+        {
+            // currentTrack must not be null here. Nulling it after Dispose is what lets Update
+            // start a new cue.
+            currentTrack.Stop(AudioStopOptions.AsAuthored);
+            currentTrack.Dispose();
+            currentTrack = null;
+        }
+        #endregion
+    }
+}

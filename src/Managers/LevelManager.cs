@@ -1,0 +1,13 @@
+namespace Shadow_Thief.Managers
+{
+    /// <summary>
+    /// Holds no state and does no work.
+    /// </summary>
+    class LevelManager
+    {
+        public LevelManager()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Shadow_Thief.Screens
+{
+    /// <summary>
+    /// Holds no state or behaviour beyond an empty constructor.
+    /// </summary>
+    class TrialAlertScreen
+    {
+        public TrialAlertScreen()
+        {
+        }
+    }
+}
