@@ -68,6 +68,7 @@ namespace Shadow_Thief
             get { return 0.0f; }
         }
         public static float GameObjectShadowFactor = 0.5f;
+        public static float ShadowAlphaMultiplier = 25f;
 
         public static float CameraZoom = 50f;
         public static float PlayerDistanceFromCamera = 2f;

@@ -48,7 +48,7 @@ namespace Shadow_Thief
 
         private Camera2D myCamera;
 
-        public PuzzleObject(World world, Vector2 startinPosition, Player player, InputHelper inHelp)
+        public PuzzleObject(World world, Vector2 startinPosition, Player player = null, InputHelper inHelp = null)
             : base(world)
         {
             BodyType = BodyType.Dynamic;

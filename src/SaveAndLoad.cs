@@ -5,7 +5,7 @@ using Shadow_Thief.Scoring;
 using Microsoft.Xna.Framework;
 using Shadow_Thief.LevelComponents;
 using Microsoft.Xna.Framework.Storage;
-using Environment = Shadow_Thief.LevelComponents.Environment;
+using Environment = Shadow_Thief.Environment;
 
 namespace Shadow_Thief
 {

@@ -16,8 +16,6 @@ using Shadow_Thief.LevelComponents;
 using Shadow_Thief.LevelComponents.Triggers;
 using Shadow_Thief.Enemies;
 using FarseerPhysics;
-using FarseerPhysics.SamplesFramework;
-using FarseerPhysics.DebugView;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Dynamics.Joints;
@@ -26,7 +24,6 @@ using FarseerPhysics.Collision;
 using FarseerPhysics.Collision.Shapes;
 using FarseerPhysics.Common;
 using FarseerPhysics.Common.Decomposition;
-using Common;
 using Shadow_Thief.Scoring;
 #endregion
 

@@ -126,8 +126,8 @@ namespace Shadow_Thief.LevelComponents
                         // multiplier of 1 gives alpha 155. Without a light, alpha stays 200.
                         alphaValue = 255 - scaledSourceDistance;
                     }
-                    Color shadowColor = new Color(0, 0, 0, (byte)MathHelper.Clamp(alphaValue, 0.0f, 255.0f));
-                    Matrix shadowOffset = Matrix.CreateTranslation(Position.X + ((Position.X - shadowLight.Position.X) * GameOptions.ShadowLengthMultiplier), Position.Y + ((Position.Y - shadowLight.Position.Y) * GameOptions.ShadowLengthMultiplier), 0);
+                    Color shadowColor = new Color(0, 0, 0, (int)(byte)MathHelper.Clamp(alphaValue, 0.0f, 255.0f));
+                    Matrix shadowOffset = Matrix.CreateTranslation(Position.X + ((Position.X - shadowLight.Position.X) * GameOptions.GameObjectShadowFactor), Position.Y + ((Position.Y - shadowLight.Position.Y) * GameOptions.GameObjectShadowFactor), 0);
                     // The offset is applied before the camera matrix, so it is measured in world
                     // space.
                     Matrix shadowTransformationMatrix = shadowOffset * camera.CameraMatrix;
@@ -135,7 +135,7 @@ namespace Shadow_Thief.LevelComponents
                     batch.Begin(GameOptions.DrawingSortMode, null, null, null, RasterizerState.CullNone,null, shadowTransformationMatrix);
                     // this value forces shadows behind player, but hidden by level blocks - do not remove unless you want to rebuild shadow masking
                     // (if ever need to be moved (just in case), it seems to need to be layered lower than 0.98f)
-                    batch.Draw(Image, Vector2.Zero, null, shadowColor, Rotation, new Vector2(ObjectRect.Width / 2, ObjectRect.Height / 2), 0.02f, SpriteEffects.None, 0.0f);
+                    batch.Draw(Image, Vector2.Zero, null, shadowColor, Rotation, new Vector2(Image.Width / 2, Image.Height / 2), 0.02f, SpriteEffects.None, 0.0f);
                     batch.End();
                 
             }

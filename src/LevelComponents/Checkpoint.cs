@@ -3,7 +3,6 @@ using FarseerPhysics.Dynamics.Joints;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using Shadow_Thief.Helpers;
 using FarseerPhysics.Factories;
 using Shadow_Thief.Animation;
 using Shadow_Thief.Scoring;

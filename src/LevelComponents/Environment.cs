@@ -41,6 +41,15 @@ namespace Shadow_Thief.LevelComponents
     }
 
     /// <summary>
+    /// Values stored in a body's UserData to mark what kind of object it is.
+    /// </summary>
+    public enum UserDataValues
+    {
+        ENEMY = 1,
+        SHADOW_ENEMIES
+    }
+
+    /// <summary>
     /// States an object can be in while moving or acting.
     /// </summary>
     public enum MovementStates

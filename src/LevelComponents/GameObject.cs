@@ -344,7 +344,7 @@ namespace Shadow_Thief.LevelComponents
                 distance = 255 - alpha;
             }
 
-            Color shadowColour = new Color(0, 0, 0, (byte)MathHelper.Clamp(distance, 0, 255));
+            Color shadowColour = new Color(0, 0, 0, (int)(byte)MathHelper.Clamp(distance, 0, 255));
 
             Matrix transformMatrix;
 

@@ -25,7 +25,7 @@ namespace Shadow_Thief.LevelComponents
 
 		public Pulley(World world, List<Vector2> points,
 			GameObject gameObj, float speed, bool closed,
-			Trigger trigger) : base(world) {
+			Trigger trigger = null) : base(world) {
 
 			myGameObj = gameObj;
 			if (!(myGameObj is Light1)) myGameObj.BodyType = BodyType.Kinematic;

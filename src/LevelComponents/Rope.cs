@@ -218,7 +218,7 @@ namespace Shadow_Thief.LevelComponents
                     
                 }
 
-                Color shadowColor = new Color(0, 0, 0, ((byte)MathHelper.Clamp(blackness, 0, 255)));
+                Color shadowColor = new Color(0, 0, 0, ((int)(byte)MathHelper.Clamp(blackness, 0, 255)));
                 if (InAmbientLight && Image != null)
                 {
                     Matrix matrix = camera.CameraMatrix;

@@ -8,19 +8,13 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Shadow_Thief.LevelComponents;
-using Shadow_Thief.Viewport;
-using Shadow_Thief.Tutorial;
-using Shadow_Thief.PauseMenuScreens;
 using Shadow_Thief.Scoring;
-using Shadow_Thief.Time;
-using Shadow_Thief.HUD;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Collision;
 using FarseerPhysics.Collision.Shapes;
 using Shadow_Thief.Enemies;
-using FarseerPhysics.DebugViews;
 using FarseerPhysics.Controllers;
 #endregion
 

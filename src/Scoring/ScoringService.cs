@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 
-using Shadow_Thief.Interfaces;
 
 namespace Shadow_Thief.Scoring
 {
