@@ -148,7 +148,7 @@ namespace Shadow_Thief
             if ((gameTime.TotalGameTime - startTime) >= killTime)
             {
                 // Let the next logo fall timer start if we are continuing on.
-                ScreenManager.ResetLogoTimer = true;
+                ScreenManager.ResetLogoTimer = false;
 
                 // Now exit the screen.
                 ExitScreen();

@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Input;
+using Shadow_Thief;
+
+namespace ShadowThief.Tests
+{
+    /// <summary>
+    /// The real game, made as Program.Main makes it, run one frame at a time instead of by Run(),
+    /// with the pad stand-in played by the test. Needs a display (xvfb-run) and
+    /// ALSOFT_DRIVERS=null. Only one game may live at a time: dispose it.
+    /// </summary>
+    sealed class GameHarness : IDisposable
+    {
+        readonly KeyboardGamePad pad;
+
+        public GameHarness()
+        {
+            Game = new ShadowThiefGame();
+            // Attached before the first frame, which takes the new pad in.
+            pad = new KeyboardGamePad(Game);
+            ScreenManager = Game.Components.OfType<ScreenManager>().Single();
+            Game.RunOneFrame();
+        }
+
+        public ShadowThiefGame Game { get; private set; }
+
+        public ScreenManager ScreenManager { get; private set; }
+
+        /// <summary>
+        /// The top screen's class name (most screens are internal to the game).
+        /// </summary>
+        public string Top
+        {
+            get { return TopScreen.GetType().Name; }
+        }
+
+        public GameScreen TopScreen
+        {
+            get { return ScreenManager.GetScreens().Last(); }
+        }
+
+        /// <summary>
+        /// Runs n frames of about 33 ms each.
+        /// </summary>
+        public void Run(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Game.RunOneFrame();
+            }
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds; false if it still does not after maxFrames.
+        /// </summary>
+        public bool RunUntil(Func<bool> condition, int maxFrames = 300)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+            {
+                Game.RunOneFrame();
+            }
+            return condition();
+        }
+
+        /// <summary>
+        /// Holds the keys down on the pad stand-in (Enter=Start, Space=A, Escape=B, Backspace=Back,
+        /// arrows=stick and D-pad, X, Y) for a few frames, then lets go for a few.
+        /// </summary>
+        public void Press(params Keys[] keys)
+        {
+            Hold(keys);
+            Run(3);
+            Hold();
+            Run(3);
+        }
+
+        /// <summary>
+        /// Sets the keys held down from now on; none lets go of all.
+        /// </summary>
+        public void Hold(params Keys[] keys)
+        {
+            pad.Mirror(new KeyboardState(keys));
+        }
+
+        /// <summary>
+        /// Skips the logos and the title (declining the sign-in) to the main menu.
+        /// </summary>
+        public void ToMainMenu()
+        {
+            for (int i = 0; i < 600 && !(Top == "MainEntryScreen" && TopScreen.ScreenState == ScreenState.Active); i++)
+            {
+                // A screen that is fading off has no input: wait for the one beneath.
+                if (Top != "MainEntryScreen" && TopScreen.IsActive)
+                {
+                    Press(Top == "SaveAlertScreen" ? Keys.Escape : Keys.Enter);
+                }
+                else
+                {
+                    Run(1);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+            // MonoGame 3.8.3 shuts OpenAL down with the game but keeps it marked as set up, which
+            // leaves the next game without sound: mark it not set up.
+            FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+            state.SetValue(null, Enum.ToObject(state.FieldType, 0));
+        }
+    }
+}
