@@ -237,11 +237,9 @@ namespace Shadow_Thief.Scoring
 
         public override void Update(GameTime gameTime)
         {
-            // Only the first GameTime is stored; later reads use that same object's TotalGameTime.
-            if (timer == null)
-            {
-                timer = gameTime;
-            }
+            // The latest GameTime is kept for the timers; MonoGame does not hand on one object for the
+            // whole run, and its first one stays at zero.
+            timer = gameTime;
             if (GameOptions.Gamertag != null)
             {
                 if (GameOptions.Storage != null && GameOptions.Storage.IsConnected)
