@@ -1,9 +1,13 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Shadow_Thief;
+using Shadow_Thief.Scoring;
 
 namespace ShadowThief.Tests
 {
@@ -102,6 +106,22 @@ namespace ShadowThief.Tests
                     Run(1);
                 }
             }
+        }
+
+        /// <summary>
+        /// From the main menu, loads the level XML as the map does (theme, SaveAndLoad, LoadingScreen,
+        /// ThiefGameScreen) and runs until the level is on.
+        /// </summary>
+        public ThiefGameScreen PlayLevel(string levelXml, PuzzleLevel theme)
+        {
+            GameOptions.PlayerController = PlayerIndex.One;
+            GameOptions.Theme.CurrentTheme = theme;
+            Shadow_Thief.Environment level = new Shadow_Thief.Environment();
+            SaveAndLoad.LoadLevel(new MemoryStream(Encoding.UTF8.GetBytes(levelXml)), level);
+            ThiefGameScreen screen = new ThiefGameScreen(ScreenManager, level);
+            LoadingScreen.Load(ScreenManager, true, PlayerIndex.One, screen);
+            RunUntil(() => TopScreen == screen && screen.ScreenState == ScreenState.Active);
+            return screen;
         }
 
         public void Dispose()
