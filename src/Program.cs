@@ -7,6 +7,7 @@ namespace Shadow_Thief
         {
             using (ShadowThiefGame game = new ShadowThiefGame())
             {
+                game.Components.Add(new Microsoft.Xna.Framework.Input.KeyboardGamePad(game));
                 game.Run();
             }
         }
