@@ -127,6 +127,8 @@ namespace ShadowThief.Tests
         public void Dispose()
         {
             Game.Dispose();
+            // The theme would still load through the disposed game's content.
+            GameOptions.Theme.CManager = null;
             // MonoGame 3.8.3 shuts OpenAL down with the game but keeps it marked as set up, which
             // leaves the next game without sound: mark it not set up.
             FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
