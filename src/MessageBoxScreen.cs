@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input;
 
 namespace Shadow_Thief
 {
@@ -10,23 +9,11 @@ namespace Shadow_Thief
     /// </summary>
     class MessageBoxScreen : SaveAlertScreen
     {
-        InputAction menuSelect;
-        InputAction menuCancel;
-
         public event EventHandler<PlayerIndexEventArgs> Accepted;
 
         public MessageBoxScreen(string message)
             : base(message, false)
         {
-            menuSelect = new InputAction(
-                new Buttons[] { Buttons.A, Buttons.Start },
-                new Keys[] { Keys.Space, Keys.Enter },
-                true);
-
-            menuCancel = new InputAction(
-                new Buttons[] { Buttons.B, Buttons.Back },
-                new Keys[] { Keys.Escape, Keys.Back },
-                true);
         }
 
         public override void HandleInput(GameTime gameTime, InputHelper input)

@@ -19,8 +19,8 @@ namespace Shadow_Thief
 
         string message;
 
-        InputAction menuSelect;
-        InputAction menuCancel;
+        protected InputAction menuSelect;
+        protected InputAction menuCancel;
 
         Texture2D aBtn;
         Texture2D bBtn;
