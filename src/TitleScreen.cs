@@ -80,6 +80,13 @@ namespace Shadow_Thief
             }
         }
 
+        /// <summary>
+        /// B/Back does not leave the title: the game needs the pad chosen by Push Start.
+        /// </summary>
+        protected override void OnCancel(PlayerIndex playerIndex)
+        {
+        }
+
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             if (ScreenManager.Font != null)
