@@ -108,5 +108,30 @@ namespace ShadowThief.Tests
                 Assert.InRange(right, -10.5f, -9.5f);
             }
         }
+
+        [Fact]
+        public void PlayerJumpsUpThroughAOneWayPlatformAndLandsOnIt()
+        {
+            // The platform's top is at Y 7.1, over the player's head as he stands on the ground.
+            const string platform = "<LevelDataPlus><gameObjects>" +
+                "<GameObjectStruct><gameObjectType>PlayerSpawn</gameObjectType><position><X>0</X><Y>8.4</Y></position></GameObjectStruct>" +
+                "<GameObjectStruct><gameObjectType>Platform1</gameObjectType><multiPoint>true</multiPoint><points>" +
+                "<Vector2><X>-3</X><Y>7.2</Y></Vector2><Vector2><X>3</X><Y>7.2</Y></Vector2></points></GameObjectStruct>" +
+                "<GameObjectStruct><gameObjectType>Ground</gameObjectType><multiPoint>true</multiPoint><points>" +
+                "<Vector2><X>-40</X><Y>15.12</Y></Vector2><Vector2><X>80</X><Y>15.12</Y></Vector2></points></GameObjectStruct>" +
+                "</gameObjects></LevelDataPlus>";
+            using (GameHarness game = new GameHarness())
+            {
+                game.ToMainMenu();
+                game.PlayLevel(platform, PuzzleLevel.Farm);
+                Player player = GameOptions.Environment.Player;
+                game.Run(30);
+                Assert.Equal(10 - 1.51f, player.Position.Y, 1);
+
+                game.Press(Keys.Space);
+                game.Run(40);
+                Assert.Equal(7.1f - 1.51f, player.Position.Y, 1);
+            }
+        }
     }
 }
