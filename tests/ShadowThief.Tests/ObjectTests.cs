@@ -67,9 +67,10 @@ namespace ShadowThief.Tests
         {
             using (GameHarness game = new GameHarness())
             {
-                // A gap from 0 to 6 with no floor, the rope across it and a lantern above.
-                Player player = Play(game, At("PlayerSpawn", -0.5f, 7), Line("Ground", -20, 0, 15.12f), Line("Ground", 6, 30, 15.12f),
-                    At("Light1", 3, 6.5f), Line("Rope", 0, 6, 8));
+                // A gap from 0 to 3.4 with no floor, a rope 3.8 long across it and a lantern above.
+                // A rope this short hangs nearly taut, so its links' shadows lie level with the ground.
+                Player player = Play(game, At("PlayerSpawn", -2, 7), Line("Ground", -20, 0, 15.12f), Line("Ground", 3.4f, 30, 15.12f),
+                    At("Light1", 1.7f, 6.5f), Line("Rope", -0.2f, 3.6f, 8.8f));
                 Rope rope = GameOptions.Environment.GameObjects.OfType<Rope>().Single();
                 game.Run(20);
 
