@@ -135,4 +135,25 @@ namespace ShadowThief.Tests
             state.SetValue(null, Enum.ToObject(state.FieldType, 0));
         }
     }
+
+    /// <summary>
+    /// Pieces of level XML as SaveAndLoad reads them: sim units, +Y down.
+    /// </summary>
+    static class LevelXml
+    {
+        public static string At(string type, float x, float y, string name = null)
+        {
+            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><position><X>" + x + "</X><Y>" + y + "</Y></position>" +
+                (name == null ? "" : "<objectName>" + name + "</objectName>") + "</GameObjectStruct>";
+        }
+
+        /// <summary>
+        /// A two-point object (ground, spikes, water, a rope...) from left to right at height y.
+        /// </summary>
+        public static string Strip(string type, float left, float right, float y)
+        {
+            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><multiPoint>true</multiPoint><points>" +
+                "<Vector2><X>" + left + "</X><Y>" + y + "</Y></Vector2><Vector2><X>" + right + "</X><Y>" + y + "</Y></Vector2></points></GameObjectStruct>";
+        }
+    }
 }

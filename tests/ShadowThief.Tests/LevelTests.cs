@@ -6,6 +6,7 @@ using Shadow_Thief;
 using Shadow_Thief.LevelComponents;
 using Shadow_Thief.Scoring;
 using Xunit;
+using static ShadowThief.Tests.LevelXml;
 using Environment = Shadow_Thief.Environment;
 
 namespace ShadowThief.Tests
@@ -16,18 +17,6 @@ namespace ShadowThief.Tests
     /// </summary>
     public class LevelTests
     {
-        static string At(string type, float x, float y, string name = null)
-        {
-            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><position><X>" + x + "</X><Y>" + y + "</Y></position>" +
-                (name == null ? "" : "<objectName>" + name + "</objectName>") + "</GameObjectStruct>";
-        }
-
-        static string Strip(string type, float left, float right, float y)
-        {
-            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><multiPoint>true</multiPoint><points>" +
-                "<Vector2><X>" + left + "</X><Y>" + y + "</Y></Vector2><Vector2><X>" + right + "</X><Y>" + y + "</Y></Vector2></points></GameObjectStruct>";
-        }
-
         static string Level(params string[] objects)
         {
             // The player starts standing: a fall, like running, would catch a guard's eye.

@@ -5,6 +5,7 @@ using Shadow_Thief.Enemies;
 using Shadow_Thief.LevelComponents;
 using Shadow_Thief.Scoring;
 using Xunit;
+using static ShadowThief.Tests.LevelXml;
 
 namespace ShadowThief.Tests
 {
@@ -15,17 +16,6 @@ namespace ShadowThief.Tests
     /// </summary>
     public class ObjectTests
     {
-        static string At(string type, float x, float y)
-        {
-            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><position><X>" + x + "</X><Y>" + y + "</Y></position></GameObjectStruct>";
-        }
-
-        static string Line(string type, float x1, float x2, float y)
-        {
-            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><multiPoint>true</multiPoint><points>" +
-                "<Vector2><X>" + x1 + "</X><Y>" + y + "</Y></Vector2><Vector2><X>" + x2 + "</X><Y>" + y + "</Y></Vector2></points></GameObjectStruct>";
-        }
-
         static Player Play(GameHarness game, params string[] objects)
         {
             game.ToMainMenu();
@@ -38,7 +28,7 @@ namespace ShadowThief.Tests
         {
             using (GameHarness game = new GameHarness())
             {
-                Player player = Play(game, At("PlayerSpawn", 0, 7), Line("Ground", -20, 40, 15.12f),
+                Player player = Play(game, At("PlayerSpawn", 0, 7), Strip("Ground", -20, 40, 15.12f),
                     At("EvilLantern", 0, 7), At("ShadowBoar", 8, 7.4f));
                 ShadowBoar boar = GameOptions.Environment.GameObjects.OfType<ShadowBoar>().Single();
 
@@ -69,8 +59,8 @@ namespace ShadowThief.Tests
             {
                 // A gap from 0 to 3.4 with no floor, a rope 3.8 long across it and a lantern above.
                 // A rope this short hangs nearly taut, so its links' shadows lie level with the ground.
-                Player player = Play(game, At("PlayerSpawn", -2, 7), Line("Ground", -20, 0, 15.12f), Line("Ground", 3.4f, 30, 15.12f),
-                    At("Light1", 1.7f, 6.5f), Line("Rope", -0.2f, 3.6f, 8.8f));
+                Player player = Play(game, At("PlayerSpawn", -2, 7), Strip("Ground", -20, 0, 15.12f), Strip("Ground", 3.4f, 30, 15.12f),
+                    At("Light1", 1.7f, 6.5f), Strip("Rope", -0.2f, 3.6f, 8.8f));
                 Rope rope = GameOptions.Environment.GameObjects.OfType<Rope>().Single();
                 game.Run(20);
 
@@ -100,8 +90,8 @@ namespace ShadowThief.Tests
             {
                 // A dock, then water 1.5 deep from X 0 to 11 (surface at Y 11, floor at 12.5) with a
                 // crate over its far side.
-                Player player = Play(game, At("PlayerSpawn", -3, 7), Line("Dock", -20, 0, 15.12f),
-                    Line("Water", 0, 11, 16.12f), Line("Ground", 0, 11, 17.62f), Line("Ground", 11, 30, 15.12f),
+                Player player = Play(game, At("PlayerSpawn", -3, 7), Strip("Dock", -20, 0, 15.12f),
+                    Strip("Water", 0, 11, 16.12f), Strip("Ground", 0, 11, 17.62f), Strip("Ground", 11, 30, 15.12f),
                     At("PuzzleObject", 7, 6));
                 PuzzleObject crate = GameOptions.Environment.GameObjects.OfType<PuzzleObject>().Single();
                 game.Run(30);

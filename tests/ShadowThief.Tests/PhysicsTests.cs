@@ -9,6 +9,7 @@ using Shadow_Thief.LevelComponents;
 using Shadow_Thief.LevelComponents.Triggers;
 using Shadow_Thief.Scoring;
 using Xunit;
+using static ShadowThief.Tests.LevelXml;
 using Environment = Shadow_Thief.Environment;
 
 namespace ShadowThief.Tests
@@ -19,13 +20,7 @@ namespace ShadowThief.Tests
     /// </summary>
     public class PhysicsTests
     {
-        const string GroundStrip = "<GameObjectStruct><gameObjectType>Ground</gameObjectType><multiPoint>true</multiPoint><points>" +
-            "<Vector2><X>-20</X><Y>15.12</Y></Vector2><Vector2><X>40</X><Y>15.12</Y></Vector2></points></GameObjectStruct>";
-
-        static string At(string type, float x, float y)
-        {
-            return "<GameObjectStruct><gameObjectType>" + type + "</gameObjectType><position><X>" + x + "</X><Y>" + y + "</Y></position></GameObjectStruct>";
-        }
+        static readonly string GroundStrip = Strip("Ground", -20, 40, 15.12f);
 
         /// <summary>
         /// Loads the level into a new current environment; every object also goes into the world's
