@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -133,6 +134,10 @@ namespace ShadowThief.Tests
             // leaves the next game without sound: mark it not set up.
             FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
             state.SetValue(null, Enum.ToObject(state.FieldType, 0));
+            // Sounds still playing as it shuts down stay listed as playing, and MonoGame plays at most
+            // 256 at once, so later games would go silent: forget them.
+            Type pool = typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool");
+            ((IList)pool.GetField("_playingInstances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
     }
 
