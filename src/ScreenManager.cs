@@ -137,6 +137,8 @@ namespace Shadow_Thief
             if (GameOptions.ShowBuyGame && Guide.IsTrialMode && !screens.Exists(s => s is BuyGameScreen))
             {
                 AddScreen(new BuyGameScreen(), GameOptions.PlayerController);
+                // The game-finished alert is this screen, so the trial's next finish raises it again.
+                GameOptions.RaiseAlertForGameFinished = false;
             }
         }
 
