@@ -1,7 +1,7 @@
 // Stands in for the Xbox 360 pad the game is played with, which these machines lack: one SDL virtual
 // game controller, fed each frame from the keyboard, so the game's GamePad reads see a pad on
 // PlayerIndex.One. Keys: Enter=Start, Space=A, Escape=B, Backspace=Back, X=X, Y=Y, arrow keys=left
-// stick (full tilt) and D-pad.
+// stick (full tilt) and D-pad, Left Shift with the arrow keys=left stick at half tilt.
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Xna.Framework.Input
@@ -70,7 +70,9 @@ namespace Microsoft.Xna.Framework.Input
             {
                 return 0;
             }
-            return state.IsKeyDown(low) ? short.MinValue : short.MaxValue;
+            // Left Shift tilts half way: a light tilt, which walks.
+            short tilt = (short)(state.IsKeyDown(Keys.LeftShift) ? short.MaxValue / 2 : short.MaxValue);
+            return (short)(state.IsKeyDown(low) ? -tilt : tilt);
         }
     }
 }
