@@ -713,8 +713,26 @@ namespace Shadow_Thief
 
         }
 
+        // Centre to centre, in sim units: a guard this near is almost touching the player.
+        private const float StunReach = 1.5f;
+
         public void StunGuard(GameTime gameTime)
         {
+            foreach (GameObject obj in GameOptions.Environment.GameObjects)
+            {
+                BasicAI guard = obj as BasicAI;
+                if (guard != null && guard.MovementState != MovementStates.Stunned &&
+                    Vector2.Distance(guard.Position, Position) < StunReach)
+                {
+                    guard.Stun(GameOptions.StunTime);
+                    OnGuardStunned(this,
+                        new ScoreTrackingEventArgs(
+                        ScoringEventType.EnemyStunned,
+                        GameOptions.PlayerController,
+                        GameOptions.Gamertag, (int)EnemyType.Guard));
+                    return;
+                }
+            }
         }
 
         private Fixture realBoundingBox;

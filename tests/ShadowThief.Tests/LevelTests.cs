@@ -97,22 +97,59 @@ namespace ShadowThief.Tests
         }
 
         [Fact]
-        public void GuardNoticesARunningPlayerChasesAndCatchesHim()
+        public void GuardIgnoresAPlayerWalkingUpBehindHimButChasesAndCatchesARunningOne()
         {
             using (GameHarness game = new GameHarness())
             {
                 game.ToMainMenu();
-                game.PlayLevel(Level(Ground, At("BasicAI", 12, 8.2f)), PuzzleLevel.Farm);
+                // He walks right, away from the player, up to 5 past his start.
+                game.PlayLevel(Level(Ground, At("BasicAI", 4, 8.2f)), PuzzleLevel.Farm);
                 GameObject guard = GameOptions.Environment.GameObjects.Single(o => o.Name == "guard");
                 Player player = GameOptions.Environment.Player;
+
+                // Shift with an arrow walks, within his range behind his back.
+                game.Hold(Keys.LeftShift, Keys.Right);
                 game.Run(30);
+                Assert.Equal(MovementStates.Walking, player.MovementState);
+                Assert.InRange(guard.Position.X - player.Position.X, 2, 9);
                 Assert.Equal(MovementStates.Patrol, guard.MovementState);
 
                 game.Hold(Keys.Right);
-                Assert.True(game.RunUntil(() => guard.MovementState == MovementStates.Chase, 60));
+                Assert.True(game.RunUntil(() => guard.MovementState == MovementStates.Chase, 3));
+                Assert.Equal(MovementDirections.Left, guard.Direction);
                 // The "!" plays as the chase starts.
                 Assert.Equal((int)MovementStates.ChaseIntro, Field<int>(Field<object>(guard, "animator"), "CurState1"));
                 Assert.True(game.RunUntil(() => player.MovementState == MovementStates.Death, 60));
+            }
+        }
+
+        [Fact]
+        public void BNextToAGuardStunsHimAndCountsTheStunButFarFromHimStunsNothing()
+        {
+            using (GameHarness game = new GameHarness())
+            {
+                game.ToMainMenu();
+                // He walks right to 15, then back, and sees the player once he is within 9.
+                game.PlayLevel(Level(Ground, At("BasicAI", 10, 8.2f)), PuzzleLevel.Farm);
+                Shadow_Thief.AI.BasicAI guard = Single<Shadow_Thief.AI.BasicAI>();
+                Player player = GameOptions.Environment.Player;
+                game.Press(Keys.Escape);
+                Assert.Equal(MovementStates.Patrol, guard.MovementState);
+                Assert.Equal(0, GameOptions.StatsTracker.GetNumOfStuns(null, EnemyType.Guard, GameOptions.Gamertag));
+
+                // At his 0.3 a frame, the press's frame brings him within reach, short of touching.
+                Assert.True(game.RunUntil(() => guard.Position.X - player.Position.X < 1.75f, 240));
+                Assert.Equal(MovementStates.Chase, guard.MovementState);
+                game.Press(Keys.Escape);
+                Assert.Equal(MovementStates.Stunned, guard.MovementState);
+                Assert.Equal(1, GameOptions.StatsTracker.GetNumOfStuns(null, EnemyType.Guard, GameOptions.Gamertag));
+
+                // For his 3 seconds he stays put, and the player runs through him unharmed.
+                float stunnedAt = guard.Position.X;
+                game.Hold(Keys.Right);
+                Assert.True(game.RunUntil(() => player.Position.X > stunnedAt + 1, 60));
+                Assert.Equal(stunnedAt, guard.Position.X);
+                Assert.NotEqual(MovementStates.Death, player.MovementState);
             }
         }
 
