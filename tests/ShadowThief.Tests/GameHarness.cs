@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,6 +21,9 @@ namespace ShadowThief.Tests
     sealed class GameHarness : IDisposable
     {
         readonly KeyboardGamePad pad;
+        static readonly FieldInfo accumulated = typeof(Game).GetField("_accumulatedElapsedTime", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly FieldInfo previousTicks = typeof(Game).GetField("_previousTicks", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly FieldInfo timer = typeof(Game).GetField("_gameTimer", BindingFlags.NonPublic | BindingFlags.Instance);
 
         public GameHarness()
         {
@@ -54,8 +58,19 @@ namespace ShadowThief.Tests
         {
             for (int i = 0; i < frames; i++)
             {
-                Game.RunOneFrame();
+                Frame();
             }
+        }
+
+        /// <summary>
+        /// Exactly one update of 33 ms: MonoGame's clock is set one step ahead, so it neither waits
+        /// for the step nor makes up the time a slow frame took with extra updates.
+        /// </summary>
+        void Frame()
+        {
+            accumulated.SetValue(Game, Game.TargetElapsedTime);
+            previousTicks.SetValue(Game, ((Stopwatch)timer.GetValue(Game)).Elapsed.Ticks);
+            Game.RunOneFrame();
         }
 
         /// <summary>
@@ -65,7 +80,7 @@ namespace ShadowThief.Tests
         {
             for (int i = 0; i < maxFrames && !condition(); i++)
             {
-                Game.RunOneFrame();
+                Frame();
             }
             return condition();
         }
