@@ -334,11 +334,11 @@ namespace Shadow_Thief {
         }
 
         /// <summary>
-        /// Re-adds an object that was built earlier. Only a ForegroundImage goes to the foreground
-        /// list; other foreground types, such as lights, land in gameObjects.
+        /// Re-adds an object that was built earlier, to the list the other AddObjectLE overloads
+        /// put its type in: images, lights, tutorial signs and cherry trees go to the foreground.
         /// </summary>
         public GameObject AddObjectLE(GameObject gameObject) {
-            if (gameObject is ForegroundImage) {
+            if (gameObject is ForegroundImage || gameObject is Light1 || gameObject is TutorialText || gameObject is CherryBlossomTree) {
                 foregroundImages.Add(gameObject);
             }
             else {
@@ -358,11 +358,12 @@ namespace Shadow_Thief {
         }
 
         /// <summary>
-        /// Lights and parallax layers stay as they are; only the two object lists are emptied.
+        /// Parallax layers stay as they are; the two object lists and the lights are emptied.
         /// </summary>
         public void ClearEnvironment() {
             gameObjects.Clear();
             foregroundImages.Clear();
+            lights.Clear();
         }
 
         /// <summary>

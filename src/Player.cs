@@ -791,10 +791,9 @@ namespace Shadow_Thief
                 polyShape = f.Shape as PolygonShape;
                 if (polyShape != null)
                 {
-                    for (int i = 0; i < polyShape.Vertices.Count; i++)
-                    {
-                        polyShape.Vertices[i] = verts[i];
-                    }
+                    // Set, unlike writing the vertices one by one, also recomputes the normals
+                    // and mass data of the shape.
+                    polyShape.Set(vertices);
                 }
             }
         }

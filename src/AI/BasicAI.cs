@@ -352,14 +352,18 @@ namespace Shadow_Thief.AI
 
         private int faceObj(GameObject obj)
         {
+            // The push turns with the guard, or Patrol, which only flips it on a change of
+            // Direction, would keep pushing the old way past the patrol limit.
             if (obj.Position.X < this.Position.X)
             {
                 Direction = MovementDirections.Left;
+                movementAcceleration.X = -Math.Abs(movementAcceleration.X);
                 return -1;
             }
             else
             {
                 Direction = MovementDirections.Right;
+                movementAcceleration.X = Math.Abs(movementAcceleration.X);
                 return 1;
             }
         }

@@ -38,7 +38,7 @@ namespace Shadow_Thief.Animation
 		Vector2 scaleVector = new Vector2(1.0f, 1.0f);
 		Vector2 drawPosOffset;
 		Vector2 frameSize;
-		Vector2 QueuedAnimation, CurrentAnimation;
+		Vector2 QueuedAnimation = new Vector2(-1, -1), CurrentAnimation;
 		
 		public Vector2 trim = Vector2.Zero;
 		
@@ -173,8 +173,9 @@ namespace Shadow_Thief.Animation
 		{
 			SpriteAnimation anim;
 			// The pair is accepted only if its state1 is greater than the state1 of the queued
-			// animation, and it must exist exactly, with no -1 fallback. After a queue ends
-			// QueuedAnimation.X is -1, so any state1 of 0 or more can start a new queue.
+			// animation, and it must exist exactly, with no -1 fallback. Before any queue and
+			// after one ends QueuedAnimation.X is -1, so any state1 of 0 or more can start a new
+			// queue.
 			if(intStates.X > QueuedAnimation.X && Animations.TryGetValue(intStates,out anim))
 			{
 				if(playingQueue == false)
@@ -275,8 +276,7 @@ namespace Shadow_Thief.Animation
 		
 		void SetSpriteFrame(float timeSinceLastUpdate)
 		{
-			// Update passes ElapsedGameTime.Milliseconds, which is only the millisecond component
-			// of the elapsed time, so the scale here is 0.001.
+			// Update passes ElapsedGameTime.TotalMilliseconds, so the scale here is 0.001.
 			curTime += timeSinceLastUpdate*0.001f; // convert milliseconds to seconds
                                                    //(keeps the fps consistent across platforms)
 			// Round down for frame index
@@ -286,8 +286,8 @@ namespace Shadow_Thief.Animation
 			// If playing a queue, do not loop the animation
 			if(playingQueue)
 			{
-				// Stop when animation is over
-				if(frameIdx%totalCells == 0 && frameIdx > 0)
+				// Stop when animation is over, even if a slow update stepped past its last frame
+				if(frameIdx >= totalCells)
 				{
 					playingQueue = false;
 					
@@ -342,7 +342,7 @@ namespace Shadow_Thief.Animation
 		public void Update(GameTime time)
 		{
 			// Set current frame
-			SetSpriteFrame(time.ElapsedGameTime.Milliseconds);
+			SetSpriteFrame((float)time.ElapsedGameTime.TotalMilliseconds);
 		}
 		
 		public void Draw(SpriteBatch spritebatch, Vector2 position)
@@ -380,7 +380,7 @@ namespace Shadow_Thief.Animation
 			// Draw sprite with set position and pivot at the center, scaling, and reversing
 			if(reverseX)
 			{
-				// Flipping on both axes draws with no flip. Only a single-axis flip is mirrored.
+				// Flipping on both axes mirrors the sprite on both.
 				if(reverseY)
 				{
 					spritebatch.Draw(spriteSheet, 
@@ -390,7 +390,7 @@ namespace Shadow_Thief.Animation
 					                 0.0f,
 					                 Vector2.Zero,
 					                 ConvertUnits.ToSimUnits(scaleVector),
-					                 SpriteEffects.None, layer);
+					                 SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically, layer);
 				}
 				else
 				{
@@ -449,7 +449,7 @@ namespace Shadow_Thief.Animation
 					                 0.0f,
 					                 Vector2.Zero,
 					                 scaleVector,
-					                 SpriteEffects.None, layer);
+					                 SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically, layer);
 				}
 				else
 				{

@@ -379,7 +379,7 @@ namespace Shadow_Thief.LevelComponents
                 Matrix cameraSkewMatrix = transformMatrix * camera.CameraMatrix;
                 batch.Begin(GameOptions.DrawingSortMode, null, null, null, RasterizerState.CullNone, null, cameraSkewMatrix);
                 batch.Draw(Image, Vector2.Zero, null, shadowColour,
-                    this.Rotation, new Vector2(Image.Height / 2, Image.Width / 2), .02f, SpriteEffects.None, 0);
+                    this.Rotation, new Vector2(Image.Width / 2, Image.Height / 2), .02f, SpriteEffects.None, 0);
             }
 
             else

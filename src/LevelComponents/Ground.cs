@@ -29,9 +29,10 @@ namespace Shadow_Thief.LevelComponents
             :base(world)
         {
 
-            // The body sits at the midpoint, and the box spans half the length each way, so its
-            // ends meet both path points.
+            // The body sits at the midpoint, and the box spans half the length each way, turned
+            // along the path, so its ends meet both path points.
             Position = (leftPoint + rightPoint) / 2;
+            Rotation = (float)System.Math.Atan2(rightPoint.Y - leftPoint.Y, rightPoint.X - leftPoint.X);
 
             length = (rightPoint - leftPoint).Length();
             PolygonShape dirt = new PolygonShape(1f);

@@ -82,9 +82,9 @@ namespace Shadow_Thief.LevelComponents
         }
 
         /// <summary>
-        /// The handler returns false on both branches, so Farseer never resolves a contact through
-        /// this event; standing on the platform relies on the per-frame ignore/restore done in
-        /// Update.
+        /// A body whose centre is less than the player's half height above the platform passes
+        /// through it; one higher up lands on it. For the player, Update also ignores and restores
+        /// the pair each frame.
         /// </summary>
         bool collision(Fixture fixtureA, Fixture fixtureB, FarseerPhysics.Dynamics.Contacts.Contact contact) {
             if (fixtureA.Body.Position.Y < fixtureB.Body.Position.Y + ConvertUnits.ToSimUnits(GameOptions.PlayerHeight))
@@ -95,7 +95,7 @@ namespace Shadow_Thief.LevelComponents
             }
             else
             {
-                return false;
+                return true;
             }
         }
 

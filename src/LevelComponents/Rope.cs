@@ -353,8 +353,8 @@ namespace Shadow_Thief.LevelComponents
         }
 
         /// <summary>
-        /// Rebuilds only the broken joints at the original anchor points, but new joints get no
-        /// Broke handler and the broken flags and cleared collision categories stay as they are.
+        /// Rebuilds only the broken joints at the original anchor points, with their Broke
+        /// handlers, clears the broken flags and gives the links back their rope category.
         /// </summary>
         public void PlayerRespawn(object sender, PlayerEventArgs args) {
             if (IsBroken)
@@ -365,6 +365,8 @@ namespace Shadow_Thief.LevelComponents
                         new Vector2(0, -0.5f),
                         startPos);
                     startJoint.Breakpoint = breakingPoint;
+                    startJoint.Broke += StartJointBreaks;
+                    startIsBroken = false;
                 }
 
 
@@ -375,6 +377,13 @@ namespace Shadow_Thief.LevelComponents
                         new Vector2(0, 0.5f),
                         endPos);
                     endJoint.Breakpoint = breakingPoint;
+                    endJoint.Broke += EndJointBreaks;
+                    endIsBroken = false;
+                }
+
+                foreach (GameObject body in bodyList)
+                {
+                    body.CollisionCategories = GameOptions.RopeCollisionCategory;
                 }
             }
         }

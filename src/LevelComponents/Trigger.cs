@@ -84,13 +84,15 @@ namespace Shadow_Thief.LevelComponents
         }
 
         /// <summary>
-        /// Any separation clears the state, even from a fixture that never set it, so a non-player
-        /// leaving resets a player still inside.
+        /// Only the player leaving clears the state, as only the player sets it.
         /// </summary>
         public void OnTriggerExit(Fixture f1, Fixture f2)
         {
-            collided = false;
-            collidee = null;
+            if (f2.Body is Player)
+            {
+                collided = false;
+                collidee = null;
+            }
         }
 
         public override void Draw(SpriteBatch spriteBatch, Texture2D image)

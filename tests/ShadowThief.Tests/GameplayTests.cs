@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Shadow_Thief;
 using Shadow_Thief.Animation;
@@ -83,6 +85,27 @@ namespace ShadowThief.Tests
                 game.Press(Keys.X);
                 Assert.True(player.ShadowMode);
                 Assert.Equal(AnimationState.ShadowRunningLeft, Animation(player));
+            }
+        }
+
+        [Fact]
+        public void QueuedAnimationFromStateZeroEndsEvenWhenASlowFrameStepsPastItsLastCell()
+        {
+            using (GameHarness game = new GameHarness())
+            {
+                SpritesheetAnimator animator = new SpritesheetAnimator(new Texture2D(game.Game.GraphicsDevice, 64, 64), 4, 4);
+                animator.AddAnimation(1, -1, 0, 0, 4, 10);
+                animator.AddAnimation(0, -1, 1, 0, 3, 10);
+                animator.SetAnimation(1, -1);
+                int finished = 0;
+                animator.QueuedAnimationFinished += (state1, state2) => finished++;
+
+                // Nothing was queued before, so state 0 is taken.
+                Assert.True(animator.QueueAnimation(0, -1));
+                // Three cells at 10 fps: cell 2, then 4, past the end.
+                animator.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(250)));
+                animator.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(200)));
+                Assert.Equal(1, finished);
             }
         }
 

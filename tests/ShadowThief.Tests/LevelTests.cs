@@ -124,6 +124,24 @@ namespace ShadowThief.Tests
         }
 
         [Fact]
+        public void GuardTurnedToASlowCrateBehindHimStillTurnsAtTheEndsOfHisPatrol()
+        {
+            using (GameHarness game = new GameHarness())
+            {
+                game.ToMainMenu();
+                // He sets off right, out of the player's sight, with the crate touching his back.
+                game.PlayLevel(Level(Ground, At("BasicAI", 20, 8.2f), At("PuzzleObject", 18.3f, 8.8f)), PuzzleLevel.Farm);
+                GameObject guard = GameOptions.Environment.GameObjects.Single(o => o.Name == "guard");
+                for (int frame = 0; frame < 300; frame++)
+                {
+                    game.Run(1);
+                    Assert.InRange(guard.Position.X, 13, 27);
+                }
+                Assert.Equal(MovementStates.Patrol, guard.MovementState);
+            }
+        }
+
+        [Fact]
         public void BNextToAGuardStunsHimAndCountsTheStunButFarFromHimStunsNothing()
         {
             using (GameHarness game = new GameHarness())

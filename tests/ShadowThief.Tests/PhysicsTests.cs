@@ -113,6 +113,27 @@ namespace ShadowThief.Tests
         }
 
         [Fact]
+        public void GuardComingDownOnAOneWayPlatformStandsOnItAndOnSlopedGroundSlidesAlongIt()
+        {
+            // The platform's top is at Y 7.1; made after the guard, it answers for the contact.
+            Environment level = Load(GroundStrip, At("BasicAI", 4, 3), Strip("Platform1", 0, 8, 7.2f));
+            GameObject guard = level.GameObjects.Single(o => o.Name == "guard");
+            Step(level, 60);
+            Assert.Equal(7.1f - 1.77f, guard.Position.Y, 1);
+
+            // Ground rising 10 over 40 to the right: a frictionless guard slides down it, standing on
+            // its slope by his right foot, 0.56 right of his middle.
+            level = Load("<GameObjectStruct><gameObjectType>Ground</gameObjectType><multiPoint>true</multiPoint><points>" +
+                "<Vector2><X>-20</X><Y>20.12</Y></Vector2><Vector2><X>20</X><Y>10.12</Y></Vector2></points></GameObjectStruct>",
+                At("BasicAI", 0, 5));
+            guard = level.GameObjects.Single(o => o.Name == "guard");
+            Step(level, 45);
+            Assert.True(guard.Position.X < -1);
+            float top = 15.12f - 5.12f / (float)Math.Cos(Math.Atan(0.25)) - 0.25f * (guard.Position.X + 0.5625f);
+            Assert.InRange(guard.Position.Y, top - 1.77f - 0.1f, top - 1.77f + 0.1f);
+        }
+
+        [Fact]
         public void PlayerWalkingPastACheckpointAndTheEndPointSetsTheSpawnAndEndsTheLevelOnce()
         {
             Environment level = Load(GroundStrip, At("Checkpoint", 4, 8), At("EndPoint", 8, 8));

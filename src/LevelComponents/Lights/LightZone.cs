@@ -33,11 +33,12 @@ namespace Shadow_Thief.LevelComponents.Lights
             // As a sensor it reports overlap without pushing bodies.
             zone.IsSensor = true;
             zone.OnCollision += MyOnCollision;
+            zone.OnSeparation += MyOnSeparation;
         }
 
         /// <summary>
-        /// Returns true to keep the contact for game objects and false for any other body. It only
-        /// ever sets the light flags to true.
+        /// Returns true to keep the contact for game objects and false for any other body, so only
+        /// game objects are reported to MyOnSeparation.
         /// </summary>
         public bool MyOnCollision(Fixture f1, Fixture f2, Contact contact)
         {
@@ -63,6 +64,11 @@ namespace Shadow_Thief.LevelComponents.Lights
             if (shadowlights.Count == 0)
             {
                 col.InAmbientLight = false;
+                // A point light that still covers the object keeps it lit.
+                if (col.shadowlights.Count == 0)
+                {
+                    col.InLight = false;
+                }
             }
         }
     }

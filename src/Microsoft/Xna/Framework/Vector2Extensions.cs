@@ -14,8 +14,9 @@ namespace Microsoft.Xna.Framework
             double angle = v1.Dot(v2);
             double divide = (v1.Length() * v2.Length());
             angle = angle / divide;
-            // Rounding can push the cosine just past 1 for parallel vectors, and then Acos returns
-            // NaN.
+            // Rounding can push the cosine just past 1 for parallel vectors, so it is clamped
+            // before Acos.
+            angle = Math.Max(-1.0, Math.Min(1.0, angle));
             return (float)(180 / Math.PI * Math.Acos(angle));
         }
         public static float Dot(this Vector2 v1, Vector2 v2)
