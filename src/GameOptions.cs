@@ -148,14 +148,14 @@ namespace Shadow_Thief
         { 
             get { return playMusic; }
             // Turning music back on fetches a fresh cue by name before playing, since a stopped
-            // XACT cue cannot be played again.
+            // XACT cue cannot be played again. Music that is already on is left playing.
             set
             {
                 if (!value && ScreenManager.BackgroundMusic != null)
                 {
                     ScreenManager.BackgroundMusic.Stop(AudioStopOptions.Immediate);
                 }
-                if (value && ScreenManager.BackgroundMusic != null)
+                if (value && !playMusic && ScreenManager.BackgroundMusic != null)
                 {
                     ScreenManager.BackgroundMusic = Sounds.GetCue(ScreenManager.BackgroundMusic.Name);
                     ScreenManager.BackgroundMusic.Play();

@@ -38,7 +38,7 @@ namespace Shadow_Thief
         String path;
         void SaveFile1Selected(object sender, PlayerIndexEventArgs e)
         {
-            this.path = "Content/Levels/SaveFile1.xml";
+            this.path = "Content/Saves/SaveFile1.xml";
             GameOptions.Environment = new Environment();
         }
         void SaveFile2Selected(object sender, PlayerIndexEventArgs e)

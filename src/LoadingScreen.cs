@@ -112,10 +112,10 @@ namespace Shadow_Thief
             // method, rather than in Update, because it isn't enough just for the
             // screens to be gone: in order for the transition to look good we must
             // have actually drawn a frame without them before we perform the load.
-            if ((ScreenState == ScreenState.Active))
+            if ((ScreenState == ScreenState.Active) && !ScreenManager.GetScreens().Any(screen => screen.IsExiting))
             {
                 // The flag is only set here and never cleared; the load then happens on the next
-                // Update after a frame has been drawn.
+                // Update after a frame has been drawn without the exiting screens.
                 otherScreensAreGone = true;
             }
 

@@ -92,6 +92,14 @@ namespace Shadow_Thief
             }
         }
 
+        /// <summary>
+        /// Releases the logo this screen's own content manager loaded.
+        /// </summary>
+        public override void Unload()
+        {
+            content.Unload();
+        }
+
 
 
         #endregion

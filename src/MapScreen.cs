@@ -175,6 +175,14 @@ namespace Shadow_Thief
             }
         }
 
+        /// <summary>
+        /// Releases the textures and font this screen's own content manager loaded.
+        /// </summary>
+        public override void Unload()
+        {
+            content.Unload();
+        }
+
 
         /// <summary>
         /// Checks to see if the thief can move to another level that is selected by key or stick presses

@@ -74,9 +74,10 @@ namespace Shadow_Thief
 
 
         /// <summary>
-        /// Empty constructor.
+        /// Empty constructor: an empty message with no usage text.
         /// </summary>
         public PauseScreen() 
+            : this(string.Empty, false)
         { }
 
         /// <summary>

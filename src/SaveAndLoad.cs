@@ -71,6 +71,8 @@ namespace Shadow_Thief
                 {
                     // Any failure is logged to the console and reported as false.
                     System.Console.WriteLine(e.Message);
+                    if (output != null)
+                        output.Close();
                     if (trashcan != null && !trashcan.IsDisposed)
                         trashcan.Dispose();
 
@@ -134,6 +136,8 @@ namespace Shadow_Thief
                 catch (Exception e)
                 {
                     System.Console.WriteLine(e.Message);
+                    if (input != null)
+                        input.Close();
                     if (trashcan != null && !trashcan.IsDisposed)
                         trashcan.Dispose();
 
@@ -242,15 +246,15 @@ namespace Shadow_Thief
                 dataPack = (LevelDataPlus)serializer.Deserialize(srd);
             }
 
-            // Here the event fires before the objects are added, the opposite order to LoadLevel,
-            // so handlers see the environment without the new objects.
+            // Returns the created objects in the order they were saved.
+            List<GameObject> objects = LoadDataIntoEnviron(dataPack, environ);
+
+            // As in LoadLevel, subscribers are notified after every object has been added.
             if (NewEnvironmentLoaded != null)
             {
                 NewEnvironmentLoaded(environ);
             }
-
-            // Returns the created objects in the order they were saved.
-            return LoadDataIntoEnviron(dataPack, environ);
+            return objects;
         }
 
         /// <summary>

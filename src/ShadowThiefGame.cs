@@ -144,8 +144,10 @@ namespace Shadow_Thief
                     //Show the storage choosing screen if Storage is currently null, no Guide is currently visible, and a Gamer is signed in
                     if (!Guide.IsVisible && GameOptions.Storage == null && Gamer.SignedInGamers[GameOptions.PlayerController] != null && !Guide.IsTrialMode && !choosingStorage)
                     {
-                        choosingStorage = true;
+                        // The flag is set only once the selector has opened, so a throw here is
+                        // tried again on a later frame.
                         result = StorageDevice.BeginShowSelector(GameOptions.PlayerController, null, null);
+                        choosingStorage = true;
                     }
 
                     //Finish assigning the storage that's been chosen

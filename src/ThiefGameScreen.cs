@@ -183,8 +183,7 @@ namespace Shadow_Thief
                     if (curObj is EndPoint)
                     {
                         GameOptions.EndPoint = curObj as EndPoint;
-                        // Each load adds another handler; repeated LoadContent on the same
-                        // EndPoint would call ExitLevel more than once.
+                        // Each load adds another handler, so Activate loads only once.
                         GameOptions.EndPoint.EndLevel += ExitLevel;
                     }
 
@@ -197,13 +196,12 @@ namespace Shadow_Thief
                 // Load the player's content
                 GameOptions.Environment.Player.LoadContent(ScreenManager.Content, GameOptions.Environment.World);
 
-                // LoadContent can run again through Activate, adding these subscriptions again
-                // each time.
+                // Activate runs LoadContent only for a new instance, so these are added once.
                 GameOptions.Environment.PlayerLoaded += new PlayerLoadedHandler(IfPlayerLoaded);
                 GameOptions.Environment.Player.OnPlayerDeath += new PlayerEventHandler(IfPlayerDeath);
 
 
-                // Static event, so this screen stays subscribed after it closes.
+                // Static event, left in Unload.
                 SaveAndLoad.NewEnvironmentLoaded += new EnviornmentLoadHandler(IfEnvironmentLoaded);
 
                 if (GameOptions.Gamertag != null)
@@ -299,13 +297,27 @@ namespace Shadow_Thief
                     // The level is rebuilt from the last serialized state, restoring everything to
                     // the checkpoint.
                     SaveAndLoad.DeserializeLevelFromString(GameOptions.SerializedLevelState, GameOptions.Environment);
+                    GameOptions.EndPoint = null;
                     GameOptions.Environment.LoadContent(ScreenManager.Content);
 
                     if (GameOptions.EndPoint != null)
                     {
-                        // The deserialized level can set a new EndPoint, so the handler is
-                        // reattached.
+                        // Only the rebuilt level's EndPoint is set now, and it gets the handler.
                         GameOptions.EndPoint.EndLevel += ExitLevel;
+                    }
+
+                    // The rebuilt lanterns go to the rebuilt shadow enemies, as on the first load.
+                    evilLanList.Clear();
+                    foreach (GameObject curObj in GameOptions.Environment.getObjectList())
+                    {
+                        if (curObj is EvilLantern)
+                        {
+                            evilLanList.Add(curObj as EvilLantern);
+                        }
+                        if (curObj is ShadowEnemy)
+                        {
+                            (curObj as ShadowEnemy).LanternList = evilLanList;
+                        }
                     }
 
                     GameOptions.Environment.Player = new Player(GameOptions.Environment.World, spawnPoint, ScreenManager.InputHelper);
@@ -347,7 +359,19 @@ namespace Shadow_Thief
 
         public override void Activate(bool instancePreserved)
         {
-            LoadContent();
+            // A preserved instance still has its content, player and handlers.
+            if (!instancePreserved)
+            {
+                LoadContent();
+            }
+        }
+
+        /// <summary>
+        /// Leaves the static event, so a closed screen is not kept.
+        /// </summary>
+        public override void Unload()
+        {
+            SaveAndLoad.NewEnvironmentLoaded -= IfEnvironmentLoaded;
         }
 
         public override void ExitScreen()

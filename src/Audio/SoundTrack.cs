@@ -72,7 +72,7 @@ namespace Shadow_Thief.Audio
         //Starts a track from the coundbank.
         public static void StartTrack()
         {
-            if (currentTrack != null && currentTrack.IsPlaying)
+            if (currentTrack != null)
             {
                 StopTrack();
             }
@@ -89,7 +89,7 @@ namespace Shadow_Thief.Audio
         //Start a particular track from the soundbank.
         public static void StartTrack(int track)
         {
-            if (currentTrack != null && currentTrack.IsPlaying)
+            if (currentTrack != null)
             {
                 StopTrack();
             }
