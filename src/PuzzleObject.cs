@@ -30,9 +30,10 @@ namespace Shadow_Thief
         bool actionButtonPressed;
         public Joint myJoint;
         /// <summary>
-        /// throwStrength is never assigned here, so it stays 0 unless set elsewhere in the class.
+        /// The force of a full-tilt throw, applied for one step: about the player's top speed (10)
+        /// for the crate (mass about 4) at 30 steps a second.
         /// </summary>
-        float throwStrength;
+        float throwStrength = 1200f;
 
         private Fixture realBoundingBox;
         Fixture shadowBoundingBox;

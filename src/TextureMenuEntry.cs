@@ -15,7 +15,7 @@ namespace Shadow_Thief
         };
         Texture2D continueBtn;
         /// <summary>
-        /// Never read; selection is kept in the animator.
+        /// The animation last set from the selection.
         /// </summary>
         int state= 0;
 
@@ -30,12 +30,19 @@ namespace Shadow_Thief
             animator.AddAnimation((int)animate.selected, -1, 0, 9, 10, 12, 1.0f);
             animator.AddAnimation((int)animate.notSelected, -1, 0, 0, 1, 1, 1.0f);
             animator.SetAnimation((int)animate.selected, -1);
+            state = (int)animate.selected;
         }
 
         public Texture2D getTexture { get { return continueBtn; } }
         
         public override void Update(MenuScreen screen, bool isSelected, GameTime gameTime)
         {
+            int selection = (int)(isSelected ? animate.selected : animate.notSelected);
+            if (selection != state)
+            {
+                state = selection;
+                animator.SetAnimation(state, -1);
+            }
             animator.Update(gameTime);
         }
 

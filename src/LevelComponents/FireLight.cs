@@ -59,7 +59,7 @@ namespace Shadow_Thief.LevelComponents
             // SmoothStep with amount 0.75 moves the flicker three quarters of the way toward the
             // target each update, stored as an offset from the base.
             this.flicker = Vector2.SmoothStep(base.Position + this.flicker, targetPosition, speed) - base.Position;
-            if ((this.flicker + base.Position).Length() >= targetPosition.Length())
+            if (Vector2.Distance(this.flicker + base.Position, targetPosition) < 0.01f)
             {
                 // Random.Next returns non-negative values, so the new target is always 10 units up
                 // and to the right of the base, in the positive quadrant.

@@ -198,7 +198,7 @@ namespace ShadowThief.Tests
         }
 
         [Fact]
-        public void HoldingYPushesAndPullsACrateAndAFastCrateStunsAGuard()
+        public void HoldingYPushesAndPullsACrateAndAFastCrateStunsAGuardAndLettingGoThrowsIt()
         {
             using (GameHarness game = new GameHarness())
             {
@@ -223,8 +223,9 @@ namespace ShadowThief.Tests
                 Assert.True(crate.Position.X < pushedTo - 1);
                 Assert.True(crate.Position.X > player.Position.X);
 
-                game.Hold();
-                game.Run(3);
+                // Letting go of Y with the stick tilted up throws the crate up.
+                game.Hold(Keys.Up);
+                Assert.True(game.RunUntil(() => crate.LinearVelocity.Y < -5, 3));
                 Assert.Null(player.objectBeingPushed);
             }
         }
