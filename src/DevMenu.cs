@@ -34,7 +34,7 @@ namespace Shadow_Thief
             MenuEntry Level7MenuEntry = new MenuEntry("Demo1");
             MenuEntry Level8MenuEntry = new MenuEntry("Challenge Level 1");
             MenuEntry Level9MenuEntry = new MenuEntry("Challenge Level 2");
-            MenuEntry StatsMenuEntry = new MenuEntry("Main Menu");
+            MenuEntry MainMenuEntry = new MenuEntry("Main Menu");
 
             // A fresh Environment is set here so GameOptions.Environment is never left holding a
             // previous level while the menu is open; each level handler replaces it again.
@@ -54,7 +54,7 @@ namespace Shadow_Thief
             Level9MenuEntry.Selected += Level9Selected;
             // The last entry reuses the cancel path, so choosing it closes this menu like the
             // Cancel button does.
-            StatsMenuEntry.Selected += OnCancel;
+            MainMenuEntry.Selected += OnCancel;
 
             // Add entries to the menu.
             MenuEntries.Add(Level1MenuEntry);
@@ -67,7 +67,7 @@ namespace Shadow_Thief
             MenuEntries.Add(Level7MenuEntry);
             MenuEntries.Add(Level8MenuEntry);
             MenuEntries.Add(Level9MenuEntry);
-            MenuEntries.Add(StatsMenuEntry);
+            MenuEntries.Add(MainMenuEntry);
         }
 
         string path;

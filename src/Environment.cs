@@ -50,14 +50,14 @@ namespace Shadow_Thief {
                     GameOptions.EndPoint = gameObject as LevelComponents.Triggers.EndPoint;
                 }
             }
-            foreach (GameObject foregorundImage in foregroundImages) {
-                foregorundImage.LoadContent(localContentManager);
+            foreach (GameObject foregroundImage in foregroundImages) {
+                foregroundImage.LoadContent(localContentManager);
                 // Lights are collected only from foregroundImages; a Light1 put in gameObjects is
                 // never added to the light list.
-                if (foregorundImage is Light1) {
+                if (foregroundImage is Light1) {
                     // The light list is appended to, not cleared, so calling LoadContent twice on
                     // the same environment adds each light again.
-                    lights.Add(foregorundImage as Light1);
+                    lights.Add(foregroundImage as Light1);
                 }
             }
             // Replaces any layers loaded earlier; the theme must be set before this call.
@@ -152,19 +152,19 @@ namespace Shadow_Thief {
                     gameObjects.Add(block1);
                     return block1;
                 case "Light1":
-                    Light1 Light1 = new Light1(position, world);
+                    Light1 light1 = new Light1(position, world);
                     if (onPulley > 0) {
-                        Light1.AttachedPulley = new Pulley(world, points, Light1, onPulley, true);
+                        light1.AttachedPulley = new Pulley(world, points, light1, onPulley, true);
                     }
-                    foregroundImages.Add(Light1);
-                    return Light1;
+                    foregroundImages.Add(light1);
+                    return light1;
                 case "PuzzleObject":
-                    PuzzleObject PuzzleObject = new PuzzleObject(world, position);
+                    PuzzleObject puzzleObject = new PuzzleObject(world, position);
                     if (onPulley > 0) {
-                        PuzzleObject.AttachedPulley = new Pulley(world, points, PuzzleObject, onPulley, true);
+                        puzzleObject.AttachedPulley = new Pulley(world, points, puzzleObject, onPulley, true);
                     }
-                    gameObjects.Add(PuzzleObject);
-                    return PuzzleObject;
+                    gameObjects.Add(puzzleObject);
+                    return puzzleObject;
                 case "Trigger":
                     Trigger trigger = new Trigger(position, world, 100, 100);
                     gameObjects.Add(trigger);
@@ -198,9 +198,9 @@ namespace Shadow_Thief {
                     foregroundImages.Add(evil);
                     return evil;
                 case "CherryBlossomTree":
-                    CherryBlossomTree cherry_blossom_tree_2 = new CherryBlossomTree(world, position, 1);
-                    foregroundImages.Add(cherry_blossom_tree_2);
-                    return cherry_blossom_tree_2;
+                    CherryBlossomTree cherryBlossomTree = new CherryBlossomTree(world, position, 1);
+                    foregroundImages.Add(cherryBlossomTree);
+                    return cherryBlossomTree;
                 case "Spotlight":
                     LevelComponents.Lights.Spotlight spotlight = new LevelComponents.Lights.Spotlight(position, world);
                     foregroundImages.Add(spotlight);
@@ -326,9 +326,9 @@ namespace Shadow_Thief {
                     gameObjects.Add(collectable1);
                     return collectable1;
                 case "ForegroundImage":
-                    ForegroundImage ForegroundImage = new ForegroundImage(image, position, world);
-                    foregroundImages.Add(ForegroundImage);
-                    return ForegroundImage;
+                    ForegroundImage foregroundImage = new ForegroundImage(image, position, world);
+                    foregroundImages.Add(foregroundImage);
+                    return foregroundImage;
             }
             return null;
         }

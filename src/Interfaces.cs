@@ -47,7 +47,7 @@ namespace Shadow_Thief
         /// Sets the position of this object.
         /// </summary>
         /// <param name="vec">The new position.</param>
-        void SetPostition(Vector2 vec);
+        void SetPosition(Vector2 vec);
     }
 
     /// <summary>

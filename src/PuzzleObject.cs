@@ -49,12 +49,12 @@ namespace Shadow_Thief
 
         private Camera2D myCamera;
 
-        public PuzzleObject(World world, Vector2 startinPosition, Player player = null, InputHelper inHelp = null)
+        public PuzzleObject(World world, Vector2 startingPosition, Player player = null, InputHelper inHelp = null)
             : base(world)
         {
             BodyType = BodyType.Dynamic;
             SleepingAllowed = false;
-            Position = startinPosition;
+            Position = startingPosition;
             box = new PolygonShape(0.7f);
             
             myWorld = world;
@@ -300,7 +300,7 @@ namespace Shadow_Thief
                     shadowAlpha = (byte)MathHelper.Clamp(alphaClampDistance, 0, 255);
                     alphaClampDistance = 255 - shadowAlpha;
                 }
-                Color shadolColor = new Color(0, 0, 0, (int)(byte)MathHelper.Clamp(alphaClampDistance, 0, 255));
+                Color shadowColor = new Color(0, 0, 0, (int)(byte)MathHelper.Clamp(alphaClampDistance, 0, 255));
                 
                 float trigTanDivisor = 20;
                 
@@ -316,7 +316,7 @@ namespace Shadow_Thief
                    batch.Begin(GameOptions.DrawingSortMode, BlendState.AlphaBlend, null, null, RasterizerState.CullNone, null, view);
                    // Drawn at the origin because the matrix places it, at 0.02 scale around the
                    // image centre.
-                   batch.Draw(Image, Vector2.Zero, null, shadolColor, Rotation, new Vector2(Image.Width / 2, Image.Height / 2), .02f, SpriteEffects.None, 0f);
+                   batch.Draw(Image, Vector2.Zero, null, shadowColor, Rotation, new Vector2(Image.Width / 2, Image.Height / 2), .02f, SpriteEffects.None, 0f);
                    batch.End();
                }
         }

@@ -154,31 +154,31 @@ namespace Shadow_Thief
             Vector2 textPosition = new Vector2(overlay.X + ((overlay.Width * 0.5f) - (messageSize.X * 0.5f)), overlay.Y + (overlay.Height * 0.33f));
 
             // Buttons are drawn at half their texture size, at 20% and 80% across and 66% down.
-            Rectangle yesIButton = new Rectangle((int)(overlay.X + (overlay.Width * 0.2f)), (int)(overlay.Y + (overlay.Height * 0.66f)), (int)(aBtn.Width * 0.5f), (int)(aBtn.Height * 0.5f));
-            Rectangle noIButton = new Rectangle((int)(overlay.X + (overlay.Width * 0.8f) - (bBtn.Width * 0.5f)), (int)(overlay.Y + (overlay.Height * 0.66f)), (int)(bBtn.Width * 0.5f), (int)(bBtn.Height * 0.5f));
+            Rectangle yesButton = new Rectangle((int)(overlay.X + (overlay.Width * 0.2f)), (int)(overlay.Y + (overlay.Height * 0.66f)), (int)(aBtn.Width * 0.5f), (int)(aBtn.Height * 0.5f));
+            Rectangle noButton = new Rectangle((int)(overlay.X + (overlay.Width * 0.8f) - (bBtn.Width * 0.5f)), (int)(overlay.Y + (overlay.Height * 0.66f)), (int)(bBtn.Width * 0.5f), (int)(bBtn.Height * 0.5f));
 
             // The text and labels use black, while the images use white tinting. Both fade with
             // TransitionAlpha.
-            Color backgroundColor = (Color.Black) * TransitionAlpha;
-            Color TextColor = (Color.White) * TransitionAlpha;
+            Color textColor = (Color.Black) * TransitionAlpha;
+            Color imageColor = (Color.White) * TransitionAlpha;
 
             spriteBatch.Begin();
             // Draw the background rectangle.
-            spriteBatch.Draw(popupIMG, overlay, TextColor);
+            spriteBatch.Draw(popupIMG, overlay, imageColor);
 
             // Draw A Button to press for Yes
-            spriteBatch.Draw(aBtn, yesIButton, null, TextColor);
+            spriteBatch.Draw(aBtn, yesButton, null, imageColor);
             // Draw B Button to press for No
-            spriteBatch.Draw(bBtn, noIButton, null, TextColor);
+            spriteBatch.Draw(bBtn, noButton, null, imageColor);
 
             // Draw the message box text.
-            spriteBatch.DrawString(font, message, textPosition, backgroundColor);
+            spriteBatch.DrawString(font, message, textPosition, textColor);
 
             //offsetX is the width of button 
 
-            spriteBatch.DrawString(font, "Yes", new Vector2(yesIButton.X + (yesIButton.Width * 1.5f), yesIButton.Y), backgroundColor);
+            spriteBatch.DrawString(font, "Yes", new Vector2(yesButton.X + (yesButton.Width * 1.5f), yesButton.Y), textColor);
             //position = buttonXPos - width of button
-            spriteBatch.DrawString(font, "No", new Vector2(noIButton.X - (yesIButton.Width), noIButton.Y), backgroundColor);
+            spriteBatch.DrawString(font, "No", new Vector2(noButton.X - (yesButton.Width), noButton.Y), textColor);
 
             spriteBatch.End();
         }

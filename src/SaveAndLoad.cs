@@ -32,7 +32,7 @@ namespace Shadow_Thief
                 IAsyncResult result = null;
 
                 // clear old save data
-                StorageContainer trashcan = null;
+                StorageContainer container = null;
 
                 Stream output = null;
 
@@ -46,7 +46,7 @@ namespace Shadow_Thief
                     // Wait for the WaitHandle to become signaled.
                     result.AsyncWaitHandle.WaitOne();
 
-                    trashcan = GameOptions.Storage.EndOpenContainer(result);
+                    container = GameOptions.Storage.EndOpenContainer(result);
 
                     result.AsyncWaitHandle.Close();
 
@@ -54,17 +54,17 @@ namespace Shadow_Thief
                     string filename = gamerTag + ".xml";
 
                     // remove old file
-                    if (trashcan.FileExists(filename))
-                        trashcan.DeleteFile(filename);
+                    if (container.FileExists(filename))
+                        container.DeleteFile(filename);
 
-                    output = trashcan.CreateFile(filename);
+                    output = container.CreateFile(filename);
                     System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(PlayerSaveData));
                     serializer.Serialize(output, player);
 
                     // The stream is closed before the container is disposed, so the written file
                     // is complete when the container is released.
                     output.Close();
-                    trashcan.Dispose();
+                    container.Dispose();
                     return true;
                 }
                 catch (Exception e)
@@ -73,8 +73,8 @@ namespace Shadow_Thief
                     System.Console.WriteLine(e.Message);
                     if (output != null)
                         output.Close();
-                    if (trashcan != null && !trashcan.IsDisposed)
-                        trashcan.Dispose();
+                    if (container != null && !container.IsDisposed)
+                        container.Dispose();
 
                     return false;
                 }
@@ -100,7 +100,7 @@ namespace Shadow_Thief
             {
                 IAsyncResult result = null;
 
-                StorageContainer trashcan = null;
+                StorageContainer container = null;
 
                 Stream input = null;
 
@@ -111,26 +111,26 @@ namespace Shadow_Thief
                     // Wait for the WaitHandle to become signaled.
                     result.AsyncWaitHandle.WaitOne();
 
-                    trashcan = GameOptions.Storage.EndOpenContainer(result);
+                    container = GameOptions.Storage.EndOpenContainer(result);
 
                     result.AsyncWaitHandle.Close();
 
                     string filename = gamerTag + ".xml";
 
                     // A missing file is not an error: it means the player has no save yet.
-                    if (trashcan.FileExists(filename) == false)
+                    if (container.FileExists(filename) == false)
                     {
-                        trashcan.Dispose();
+                        container.Dispose();
                         player = new PlayerSaveData(gamerTag);
                         return false;
                     }
 
-                    input = trashcan.OpenFile(filename, FileMode.Open);
+                    input = container.OpenFile(filename, FileMode.Open);
                     System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(PlayerSaveData));
                     player = (PlayerSaveData)serializer.Deserialize(input);
 
                     input.Close();
-                    trashcan.Dispose();
+                    container.Dispose();
                     return true;
                 }
                 catch (Exception e)
@@ -138,8 +138,8 @@ namespace Shadow_Thief
                     System.Console.WriteLine(e.Message);
                     if (input != null)
                         input.Close();
-                    if (trashcan != null && !trashcan.IsDisposed)
-                        trashcan.Dispose();
+                    if (container != null && !container.IsDisposed)
+                        container.Dispose();
 
                     // Data that fails to deserialize is replaced by defaults, so progress appears
                     // reset rather than raising an exception.

@@ -181,19 +181,19 @@ namespace Shadow_Thief
 
 
             // Fade the popup alpha during transitions.
-            Color color = (Color.Black * TransitionAlpha);
+            Color textColor = (Color.Black * TransitionAlpha);
 
             // The textures get a white tint so they keep their own colours while fading; the text
             // stays black.
-            Color color2 = (Color.White * TransitionAlpha);
+            Color imageColor = (Color.White * TransitionAlpha);
 
             sb.Begin();
-            sb.Draw(popupIMG, popupRect, color2);
-            sb.Draw(aBtn, aRect, color2);
-            sb.Draw(bBtn, bRect, color2);
-            sb.DrawString(font, message, textPosition, color);
-            sb.DrawString(font, "Yes", new Vector2(aRect.X + (aRect.Width * 1.5f), aRect.Y), color);
-            sb.DrawString(font, "No", new Vector2(bRect.X - aRect.Width, bRect.Y), color);
+            sb.Draw(popupIMG, popupRect, imageColor);
+            sb.Draw(aBtn, aRect, imageColor);
+            sb.Draw(bBtn, bRect, imageColor);
+            sb.DrawString(font, message, textPosition, textColor);
+            sb.DrawString(font, "Yes", new Vector2(aRect.X + (aRect.Width * 1.5f), aRect.Y), textColor);
+            sb.DrawString(font, "No", new Vector2(bRect.X - aRect.Width, bRect.Y), textColor);
          
 
             sb.End();

@@ -23,7 +23,7 @@ namespace Shadow_Thief.Animation
 		/// </summary>
 		Dictionary<Vector2, SpriteAnimation> Animations = new Dictionary<Vector2, SpriteAnimation>();
 		Queue<Vector2> QueuedAnimations = new Queue<Vector2>();
-		AnimationEvent af;
+		AnimationEvent queuedAnimationFinished;
 		
 		/// <summary>
 		/// Row and column of the first cell of the current animation, plus its cell count. These
@@ -65,8 +65,8 @@ namespace Shadow_Thief.Animation
 		/// </summary>
 		public event AnimationEvent QueuedAnimationFinished
 		{
-			add { af = (AnimationEvent)AnimationEvent.Combine(af,value); }
-			remove { af = (AnimationEvent)AnimationEvent.Remove(af,value); }
+			add { queuedAnimationFinished = (AnimationEvent)AnimationEvent.Combine(queuedAnimationFinished,value); }
+			remove { queuedAnimationFinished = (AnimationEvent)AnimationEvent.Remove(queuedAnimationFinished,value); }
 		}
 		
 		public SpritesheetAnimator(Texture2D spritesheet, int columns, int rows)
@@ -200,8 +200,8 @@ namespace Shadow_Thief.Animation
 		// Animation parameters are unpacked and used
 		void SetAnimation(SpriteAnimation animation)
 		{	
-			rowNumber= animation.X;
-			colNumber = animation.Y;
+			rowNumber= animation.Row;
+			colNumber = animation.Column;
 			totalCells = animation.Length;
 			fps = animation.FPS;
 			scaleVector = animation.Scale.scale;
@@ -291,8 +291,8 @@ namespace Shadow_Thief.Animation
 				{
 					playingQueue = false;
 					
-					if(af != null)
-						af((int)QueuedAnimation.X,(int)QueuedAnimation.Y);
+					if(queuedAnimationFinished != null)
+						queuedAnimationFinished((int)QueuedAnimation.X,(int)QueuedAnimation.Y);
 					
 					// Play next animation if one is queued
 					if(QueuedAnimations.Count == 0)
@@ -321,8 +321,7 @@ namespace Shadow_Thief.Animation
 			
 			// Set U and V indices
 			uIndex = frameIdx % colCount;
-			// Cells run left to right and then wrap to the next row, counted from (colNumber,
-			// rowNumber). Field X is passed as rowNumber and Y as colNumber.
+			// Cells run left to right and then wrap to the next row, counted from (colNumber, rowNumber).
 			vIndex = frameIdx / colCount;
 			
 			// Calculate the sprite region based on the U and V indices
@@ -496,16 +495,16 @@ namespace Shadow_Thief.Animation
 	// the x and y direction
 	struct SpriteAnimation
 	{
-		public int X;
-		public int Y;
+		public int Row;
+		public int Column;
 		public int Length;
 		public int FPS;
 		public Scale Scale;
 		
-		public SpriteAnimation(int x, int y, int length, int fps, Scale scale)
+		public SpriteAnimation(int row, int column, int length, int fps, Scale scale)
 		{
-			X = x;
-			Y = y;
+			Row = row;
+			Column = column;
 			Length = length;
 			FPS = fps;
 			Scale = scale;

@@ -16,7 +16,7 @@ namespace Shadow_Thief.Audio
         #region MERGE
         static SoundBank sounds;
 
-        static Cue currentTrack;
+        static Cue currentCue;
 
         public static int CurrentTrack;
 
@@ -35,7 +35,7 @@ namespace Shadow_Thief.Audio
         //Initializes and starts the soundtrack.
         public static void Initialize()
         {
-            currentTrack = sounds.GetCue("Music");
+            currentCue = sounds.GetCue("Music");
 
             StartTrack();
         }
@@ -48,18 +48,18 @@ namespace Shadow_Thief.Audio
         {
             if (EnableSoundTrack)
             {
-                if (currentTrack == null)
+                if (currentCue == null)
                 {
                     StartTrack();
                 }
                 //If we reach the end of a soundtrack, start another one.
-                else if (!currentTrack.IsPlaying)
+                else if (!currentCue.IsPlaying)
                 {
                     StopTrack();
                     StartTrack();
                 }
             }
-            else if(currentTrack != null)
+            else if(currentCue != null)
             {
                 // Disabling the music stops and drops the cue; enabling it again starts a new one
                 // on the next Update.
@@ -72,7 +72,7 @@ namespace Shadow_Thief.Audio
         //Starts a track from the coundbank.
         public static void StartTrack()
         {
-            if (currentTrack != null)
+            if (currentCue != null)
             {
                 StopTrack();
             }
@@ -82,33 +82,33 @@ namespace Shadow_Thief.Audio
 
             CurrentTrack = newTrack;
 
-            currentTrack = sounds.GetCue("Music");
-            currentTrack.Play();
+            currentCue = sounds.GetCue("Music");
+            currentCue.Play();
         }
 
         //Start a particular track from the soundbank.
         public static void StartTrack(int track)
         {
-            if (currentTrack != null)
+            if (currentCue != null)
             {
                 StopTrack();
             }
             
-            currentTrack = sounds.GetCue("Music");
+            currentCue = sounds.GetCue("Music");
             
             CurrentTrack = track;
             
-            currentTrack.Play();
+            currentCue.Play();
         }
 
         //Stops a playing track.
         public static void StopTrack()
         {
-            // currentTrack must not be null here. Nulling it after Dispose is what lets Update
+            // currentCue must not be null here. Nulling it after Dispose is what lets Update
             // start a new cue.
-            currentTrack.Stop(AudioStopOptions.AsAuthored);
-            currentTrack.Dispose();
-            currentTrack = null;
+            currentCue.Stop(AudioStopOptions.AsAuthored);
+            currentCue.Dispose();
+            currentCue = null;
         }
         #endregion
     }

@@ -46,7 +46,7 @@ namespace Shadow_Thief.Enemies
         /// ShouldDraw becomes true only while within the radius of at least one lantern whose
         /// IsEvil is set. An empty list leaves it false.
         /// </summary>
-        public void inEvlLantRge()
+        public void InEvilLanternRange()
         {
             bool isIn = false;
             
@@ -78,7 +78,7 @@ namespace Shadow_Thief.Enemies
             // The lantern check runs after base Update, so the AI state and ShouldDraw both
             // reflect this frame.
             base.Update(gameTime); 
-            inEvlLantRge();
+            InEvilLanternRange();
 
 		}
 		

@@ -51,9 +51,9 @@ namespace Shadow_Thief.LevelComponents
             initialized = false;
             // Both ends are then forced to their average height, so the platform is always level
             // whatever the snapping did; for example Y values of 2 and 3 both become 2.5.
-            float increment = (myRight.Y + myLeft.Y) / 2;
-            myLeft.Y = increment;
-            myRight.Y = increment;
+            float averageY = (myRight.Y + myLeft.Y) / 2;
+            myLeft.Y = averageY;
+            myRight.Y = averageY;
             BodyType = BodyType.Static;
             SleepingAllowed = false;
 

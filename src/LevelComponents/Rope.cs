@@ -307,21 +307,21 @@ namespace Shadow_Thief.LevelComponents
         {
             // SubdivideEvenly yields positions with the angle in Z, which becomes each link's
             // rotation.
-            List<Vector3> pathPoints = path.SubdivideEvenly(copies);
+            List<Vector3> linkPoints = path.SubdivideEvenly(copies);
             bodyList = new List<Body>();
             shadowList = new List<Body>();
 
             List<Shape> shapes = new List<Shape>(1);
             shapes.Add(shape);
 
-            for (int i = 0; i < pathPoints.Count; i++)
+            for (int i = 0; i < linkPoints.Count; i++)
             {
                 GameObject body = new GameObject(world);
                 Body shadowBody = new Body(world);
                 body.BodyType = type;
 
-                body.Position = new Vector2(pathPoints[i].X, pathPoints[i].Y);
-                body.Rotation = pathPoints[i].Z;
+                body.Position = new Vector2(linkPoints[i].X, linkPoints[i].Y);
+                body.Rotation = linkPoints[i].Z;
                 shadowBody.Position = body.Position;
                     // Shadow bodies are static and are moved by hand each Update rather than by
                     // the solver.

@@ -36,7 +36,7 @@ namespace Shadow_Thief.LevelComponents
         private bool visible;
         private float distanceToPlayer;
 
-        public TutorialText(string Tutorial, Vector2 pos, World world)
+        public TutorialText(string tutorialName, Vector2 pos, World world)
             : base(world)
         {
 
@@ -44,7 +44,7 @@ namespace Shadow_Thief.LevelComponents
             World = world;
             // Unknown names fall back to Tutorials01, so a misspelled sign still loads a texture
             // instead of failing.
-            switch (Tutorial)
+            switch (tutorialName)
             {
                 case "Tutorials01":
                     tutorial = TutorialText.Tutorial.Tutorials01;

@@ -50,7 +50,7 @@ namespace Shadow_Thief.Levels
         public Texture2D groundblockImage;
         public Texture2D watertilegroundImage;
         public Texture2D watertileImage;
-        public Texture2D DockImageImage;
+        public Texture2D DockImage;
 
         public Texture2D CityHouse1Image;
         public Texture2D CityHouse2Image;
@@ -98,7 +98,7 @@ namespace Shadow_Thief.Levels
             PlayerSpriteSheet = CManager.Load<Texture2D>("_SuniSpriteSheet");
             GuardSpriteSheet = CManager.Load<Texture2D>("_GuardSheet");
             InvisibleImage = CManager.Load<Texture2D>("_HiddenFxSheet");
-            // Ground and groundblockImage load the same asset name, as do Dock with DockImageImage
+            // Ground and groundblockImage load the same asset name, as do Dock with DockImage
             // and Water with watertileImage; ContentManager hands back its cached copy for a name
             // it has already loaded.
             Ground = CManager.Load<Texture2D>("groundblock");
@@ -125,7 +125,7 @@ namespace Shadow_Thief.Levels
             groundblockImage = CManager.Load<Texture2D>("groundblock");
             watertilegroundImage = CManager.Load<Texture2D>("watertileground");
             watertileImage = CManager.Load<Texture2D>("watertile");
-            DockImageImage = CManager.Load<Texture2D>("Dock");
+            DockImage = CManager.Load<Texture2D>("Dock");
             CityHouse1Image = CManager.Load<Texture2D>("CityHouse1");
             CityHouse2Image = CManager.Load<Texture2D>("CityHouse2");
             CityHouse3Image = CManager.Load<Texture2D>("CityHouse3");
@@ -492,7 +492,7 @@ namespace Shadow_Thief.Levels
                 case "watertile":
                     return watertileImage;
                 case "Dock":
-                    return DockImageImage;
+                    return DockImage;
 
                 case "CityHouse1":
                     return CityHouse1Image;

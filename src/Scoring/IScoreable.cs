@@ -38,6 +38,6 @@ namespace Shadow_Thief.Scoring
         /// <summary>
         /// Initializing an object's score.
         /// </summary>
-        void InitiliazeObjectScore();
+        void InitializeObjectScore();
     }
 }

@@ -295,21 +295,21 @@ namespace Shadow_Thief.Scoring
             curItems[(int)type] = 1;
         }
 
-        private void ModeChanged(object sender, PlayerEventArgs player)
+        private void ModeChanged(object sender, PlayerEventArgs args)
         {
             // try to find the player playing and update their data
             PlayerSaveData temp;
-            if (Players.TryGetValue(player.Player, out temp))
+            if (Players.TryGetValue(args.Player, out temp))
             {
                 // Counted against the current theme's level, not against the level passed to
                 // StartTimer.
-                temp.Levels[(int)GameOptions.Theme.CurrentTheme].GameModeCounts[(int)player.Mode]++;
+                temp.Levels[(int)GameOptions.Theme.CurrentTheme].GameModeCounts[(int)args.Mode]++;
                 Players.Remove(temp.GamerTag);
                 Players.Add(temp.GamerTag, temp);
             }
 
-            curMode = player.Mode;
-            curModeSwitch[(int)player.Mode]++;
+            curMode = args.Mode;
+            curModeSwitch[(int)args.Mode]++;
         }
 
         private void ResetTimer()
@@ -446,11 +446,11 @@ namespace Shadow_Thief.Scoring
         }
 
         // a player has died
-        private void PlayerDeath(object sender, PlayerEventArgs player)
+        private void PlayerDeath(object sender, PlayerEventArgs args)
         {
             // see if player is playing
             PlayerSaveData temp;
-            if (Players.TryGetValue(player.Player, out temp))
+            if (Players.TryGetValue(args.Player, out temp))
             {
                 Players.Remove(temp.GamerTag);
                 temp.Levels[(int)GameOptions.Theme.CurrentTheme].DeathCount++;
@@ -653,12 +653,12 @@ namespace Shadow_Thief.Scoring
             {
                 if (type == null)
                 {
-                    int temp = 0;
+                    int total = 0;
                     for (int q = 0; q < 12; q++)
                     {
-                        temp += curItems[q];
+                        total += curItems[q];
                     }
-                    return temp;
+                    return total;
                 }
                 else
                 {
@@ -672,12 +672,12 @@ namespace Shadow_Thief.Scoring
                 {
                     if (type == null)
                     {
-                        int temp2 = 0;
+                        int total = 0;
                         for (int q = 0; q < 12; q++)
                         {
-                            temp2 += temp.ItemsCollected[q];
+                            total += temp.ItemsCollected[q];
                         }
-                        return temp2;
+                        return total;
                     }
                     else
                     {

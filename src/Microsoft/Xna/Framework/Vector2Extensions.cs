@@ -11,13 +11,13 @@ namespace Microsoft.Xna.Framework
         /// </summary>
         public static float AngleBetween(this Vector2 v1, Vector2 v2)
         {
-            double angle = v1.Dot(v2);
+            double cos = v1.Dot(v2);
             double divide = (v1.Length() * v2.Length());
-            angle = angle / divide;
+            cos = cos / divide;
             // Rounding can push the cosine just past 1 for parallel vectors, so it is clamped
             // before Acos.
-            angle = Math.Max(-1.0, Math.Min(1.0, angle));
-            return (float)(180 / Math.PI * Math.Acos(angle));
+            cos = Math.Max(-1.0, Math.Min(1.0, cos));
+            return (float)(180 / Math.PI * Math.Acos(cos));
         }
         public static float Dot(this Vector2 v1, Vector2 v2)
         {
