@@ -102,11 +102,9 @@ namespace Shadow_Thief
         {
             get
             {
-                Vector2 currentPosition = new Vector2(
+                return new Vector2(
                     _currentGamepadState.ThumbSticks.Right.X,
                     -_currentGamepadState.ThumbSticks.Right.Y);
-
-                return currentPosition;
             }
         }
 

@@ -95,7 +95,7 @@ namespace Shadow_Thief
             this.BodyType = BodyType.Dynamic;
             this.Position = startingPos;
             this.realBoundingBox = this.CreateFixture(guyShape);
-            this.MovementState = global::Shadow_Thief.LevelComponents.MovementStates.Standing;
+            this.MovementState = MovementStates.Standing;
             this.input = inputHelp;
             this.SleepingAllowed = false;
             this.FixedRotation = true;
@@ -106,9 +106,6 @@ namespace Shadow_Thief
 
             // Register some event handlers.
             this.OnCollision += new OnCollisionEventHandler(OnLands);
-
-            guyShape = new PolygonShape(density);
-            guyShape.SetAsBox(ConvertUnits.ToSimUnits(width), ConvertUnits.ToSimUnits(height));
 
             // Keep track of player's death.
             this.OnPlayerDeath += PlayerDeath;
@@ -189,7 +186,7 @@ namespace Shadow_Thief
             animator.AddAnimation((int)AnimationState.ShadowFallingLeft, 1, 13, 0, 16, 24, -.7f, .7f);
             animator.AddAnimation((int)AnimationState.ShadowFallingLeft, 0, 13, 0, 16, 24, .7f, .7f);
 
-            MovementState = global::Shadow_Thief.LevelComponents.MovementStates.Standing;
+            MovementState = MovementStates.Standing;
         }
 
         /// <summary>
@@ -220,7 +217,7 @@ namespace Shadow_Thief
                 // Squaring-like growth of the distance to the light (power 2.6) is clamped to
                 // 0..255 and inverted, so the silhouette is darkest close to the light and fades
                 // out farther away; with no light the alpha stays at 200.
-                d = (float)(Math.Pow((float)(shadowLight.Position - Position).Length(), 2.6) * 1f);
+                d = (float)(Math.Pow((shadowLight.Position - Position).Length(), 2.6) * 1f);
                 byte alpha = (byte)MathHelper.Clamp(d, 0, 255);
                 d = 255 - alpha;
             }
@@ -228,18 +225,14 @@ namespace Shadow_Thief
 
             if (shadowLight != null)
             {
-                float playerX = Position.X;
-                float lightX = shadowLight.Position.X;
-
                 if (inLight && playerMode == GameMode.NormalMode)
                 {
-                    Matrix lastWorldTransorm1;
+                    Matrix lastWorldTransform;
                     if (shadowLight is FireLight)
                     {
                         // Fire lights get an unskewed transform placed at the player's position,
                         // so the silhouette is drawn upright under them.
-                        FireLight o = shadowLight as FireLight;
-                        lastWorldTransorm1 = new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, Position.X, Position.Y, 0, 1);
+                        lastWorldTransform = new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, Position.X, Position.Y, 0, 1);
                     }
                     else
                     {
@@ -248,14 +241,14 @@ namespace Shadow_Thief
                         // light leans one way and left of it the other; the translation also
                         // pushes the shadow away from the light by PlayerShadowFactor times that
                         // offset.
-                        lastWorldTransorm1 = new Matrix(1, 0, 0, 0, -(float)Math.Tan((Position.X - shadowLight.Position.X) / 20), 1, 0, 0, 0, 0, 1, 0,
+                        lastWorldTransform = new Matrix(1, 0, 0, 0, -(float)Math.Tan((Position.X - shadowLight.Position.X) / 20), 1, 0, 0, 0, 0, 1, 0,
                             Position.X + (Position.X - shadowLight.Position.X) * GameOptions.PlayerShadowFactor, Position.Y, 0, 1);
                     }
-                    Matrix finalTransformMatrix1 = lastWorldTransorm1 * camera.CameraMatrix;
+                    Matrix finalTransformMatrix = lastWorldTransform * camera.CameraMatrix;
 
                     // Culling is turned off here because a negative shear can flip the winding of
                     // the sprite quads, which would otherwise hide the skewed silhouette.
-                    batch.Begin(GameOptions.DrawingSortMode, null, null, null, RasterizerState.CullNone, null, finalTransformMatrix1);
+                    batch.Begin(GameOptions.DrawingSortMode, null, null, null, RasterizerState.CullNone, null, finalTransformMatrix);
                     animator.Draw(batch, Vector2.Zero, color, DrawLayer);
                     batch.End();
 
@@ -267,8 +260,8 @@ namespace Shadow_Thief
             {
                 // Same shear as the normal-mode shadow but with no sideways offset, so the shadow
                 // form stays anchored on the physics body.
-                Matrix lastWorldTransorm = new Matrix(1, 0, 0, 0, -(float)Math.Tan((Position.X - shadowLight.Position.X) / 20), 1, 0, 0, 0, 0, 1, 0, Position.X, Position.Y, 0, 1);
-                Matrix finalTransformMatrix = lastWorldTransorm * camera.CameraMatrix;
+                Matrix lastWorldTransform = new Matrix(1, 0, 0, 0, -(float)Math.Tan((Position.X - shadowLight.Position.X) / 20), 1, 0, 0, 0, 0, 1, 0, Position.X, Position.Y, 0, 1);
+                Matrix finalTransformMatrix = lastWorldTransform * camera.CameraMatrix;
 
                 batch.Begin(GameOptions.DrawingSortMode, null, null, null, null, null, finalTransformMatrix);
                 animator.Draw(batch, Vector2.Zero, color, DrawLayer);
@@ -329,7 +322,7 @@ namespace Shadow_Thief
         {
             // Milliseconds is the millisecond component of the elapsed span, not its total, which
             // is enough for frame steps under one second.
-            time += (float)gameTime.ElapsedGameTime.Milliseconds;
+            time += gameTime.ElapsedGameTime.Milliseconds;
             // The shadow collision box is rebuilt at most every 200 ms of game time rather than
             // every frame, and only while in shadow mode.
             if (time > 200 &&
@@ -670,7 +663,6 @@ namespace Shadow_Thief
                 ~(int)GameOptions.BlossomCollisionCategory &
                 ~(int)GameOptions.IgnorePlayerCollisionCategory);
 
-            PolygonShape origPS = new PolygonShape(density);
             this.DrawShadowFilter = false;
 
             // The animator is null during construction, before LoadContent, so the animation is
