@@ -334,17 +334,17 @@ namespace Shadow_Thief.LevelComponents
             // The shadow alpha falls as the light gets farther away: the distance is times 25,
             // clamped to 0..255 and inverted. A light 4 units away gives 100 and so alpha 155. At
             // 10.2 units or more the alpha is 0. With no shadow light the alpha stays 200.
-            float distance = 200;
-            byte alpha;
+            float alphaValue = 200;
+            byte scaledDistance;
             if (shadowLight != null)
             {
-                distance = (shadowLight.Position - this.Position).Length() * 25;
-                alpha = (byte)MathHelper.Clamp(distance, 0, 255);
+                alphaValue = (shadowLight.Position - this.Position).Length() * GameOptions.ShadowAlphaMultiplier;
+                scaledDistance = (byte)MathHelper.Clamp(alphaValue, 0, 255);
 
-                distance = 255 - alpha;
+                alphaValue = 255 - scaledDistance;
             }
 
-            Color shadowColour = new Color(0, 0, 0, (int)(byte)MathHelper.Clamp(distance, 0, 255));
+            Color shadowColour = new Color(0, 0, 0, (int)(byte)MathHelper.Clamp(alphaValue, 0, 255));
 
             Matrix transformMatrix;
 
@@ -368,13 +368,13 @@ namespace Shadow_Thief.LevelComponents
                     FireLight f = shadowLight as FireLight;
                     // The shadow moves away from the light by half the object-to-light offset. An
                     // object at (10,0) with the light at (6,0) puts the shadow at (12,0).
-                    transformMatrix = new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, this.Position.X + (this.Position.X - f.Position.X) * 0.5f,
-                        this.Position.Y + (this.Position.Y - f.Position.Y) * 0.5f, 0, 1);
+                    transformMatrix = new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, this.Position.X + (this.Position.X - f.Position.X) * GameOptions.GameObjectShadowFactor,
+                        this.Position.Y + (this.Position.Y - f.Position.Y) * GameOptions.GameObjectShadowFactor, 0, 1);
                 }
                 else
                 {
-                    transformMatrix = new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, this.Position.X + (this.Position.X - shadowLight.Position.X) * 0.5f,
-                        this.Position.Y + (this.Position.Y - shadowLight.Position.Y) * 0.5f, 0, 1);
+                    transformMatrix = new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, this.Position.X + (this.Position.X - shadowLight.Position.X) * GameOptions.GameObjectShadowFactor,
+                        this.Position.Y + (this.Position.Y - shadowLight.Position.Y) * GameOptions.GameObjectShadowFactor, 0, 1);
                 }
                 Matrix cameraSkewMatrix = transformMatrix * camera.CameraMatrix;
                 batch.Begin(GameOptions.DrawingSortMode, null, null, null, RasterizerState.CullNone, null, cameraSkewMatrix);
