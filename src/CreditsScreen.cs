@@ -240,7 +240,7 @@ namespace Shadow_Thief {
             // Update runs.
             vertOffset += (gameTime.ElapsedGameTime.Milliseconds * speed);
             // Credits are centred on the screen's horizontal midpoint.
-            currPos = new Vector2((int) (GameOptions.ScreenWidth / 2), (int)vertOffset);
+            currPos = new Vector2(GameOptions.ScreenWidth / 2, (int)vertOffset);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             SpriteFont font = ScreenManager.Font;

@@ -272,8 +272,7 @@ namespace Shadow_Thief {
                     // returned. Even with one, the pulley is only attached to that object, never
                     // returned or listed.
                     if (constructorObject != null) {
-                        Pulley plt = new Pulley(world, points, constructorObject, pulleySpeed, true);
-                        constructorObject.AttachedPulley = plt;
+                        constructorObject.AttachedPulley = new Pulley(world, points, constructorObject, pulleySpeed, true);
                     }
                     break;
                 case "Rope":

@@ -47,12 +47,10 @@ namespace Shadow_Thief
         }
 
         /// <summary>
-        /// Draws nothing; the SpriteBatch is fetched but not used.
+        /// Draws nothing.
         /// </summary>
         public override void Draw(GameScreen screen, bool isSelected, GameTime gameTime)
         {
-            SpriteBatch spriteBatch = screen.ScreenManager.SpriteBatch;
-
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Shadow_Thief
             }
             else
             {
-                ScreenManager.AddScreen(new SaveAlertScreen("A signed in profile is required to save. \nDo you want to sign in?", false), (PlayerIndex) GameOptions.PlayerController);
+                ScreenManager.AddScreen(new SaveAlertScreen("A signed in profile is required to save. \nDo you want to sign in?", false), GameOptions.PlayerController);
             }
         }
 

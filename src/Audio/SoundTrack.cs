@@ -78,9 +78,7 @@ namespace Shadow_Thief.Audio
             }
             
             // With NUMBER_OF_TRACKS at 1, Next(1) always returns 0.
-            int newTrack = ShadowThiefGame.random.Next(NUMBER_OF_TRACKS);
-
-            CurrentTrack = newTrack;
+            CurrentTrack = ShadowThiefGame.random.Next(NUMBER_OF_TRACKS);
 
             currentCue = sounds.GetCue("Music");
             currentCue.Play();

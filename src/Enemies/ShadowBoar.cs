@@ -127,7 +127,7 @@ namespace Shadow_Thief.Enemies
             {
                 
                 // Any direction other than Left charges right.
-                if ((int)AI.PlayerDirection == (int)MovementDirections.Left)
+                if (AI.PlayerDirection == MovementDirections.Left)
                 {
                     Direction = MovementDirections.Left;
                     AI.EnemyFacing = Direction;

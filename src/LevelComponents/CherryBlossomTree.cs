@@ -95,7 +95,7 @@ namespace Shadow_Thief.LevelComponents
             // spawning stops after 3.
             if (myTime > 2000 && blossomList.Count < myNumBlossoms)
             {
-                tempBlossom = new CherryBlossom(GameOptions.Environment.World, new Vector2(blossomPos.X, blossomPos.Y));
+                tempBlossom = new CherryBlossom(GameOptions.Environment.World, blossomPos);
                 blossomList.Add(tempBlossom);
                 tempBlossom.LoadContent(localContentManager);
                 // The blossom is also added to the world list, so it gets updated both here and

@@ -39,7 +39,7 @@ namespace Shadow_Thief.LevelComponents
             drawPosition = new Vector2(this.Position.X, this.Position.Y - ConvertUnits.ToSimUnits(55));
             //for our original case, we don't want any of the image to be cut off, so we do this
             Rectangle source = new Rectangle(0, 0, (int)ConvertUnits.ToDisplayUnits(length), 512);
-            batch.Draw(Image, drawPosition, new Nullable<Rectangle>(source), Color.White, Rotation, new Vector2(ConvertUnits.ToDisplayUnits(length / 2), 256), ConvertUnits.ToSimUnits(1), SpriteEffects.None, 0);
+            batch.Draw(Image, drawPosition, source, Color.White, Rotation, new Vector2(ConvertUnits.ToDisplayUnits(length / 2), 256), ConvertUnits.ToSimUnits(1), SpriteEffects.None, 0);
         }
     }
 }

@@ -403,8 +403,7 @@ namespace Shadow_Thief.LevelComponents
                 GameOptions.PlaySoundEffects &&
                 collisionSounds.TryGetValue(them.Body.GetType(), out sound))
             {
-                Cue c = GameOptions.Sounds.GetCue(sound);
-                c.Play();
+                GameOptions.Sounds.GetCue(sound).Play();
             }
             // Returning true lets Farseer keep the contact, so the sound never cancels the
             // collision.

@@ -111,8 +111,7 @@ namespace Shadow_Thief.LevelComponents {
 
         public override void Update(GameTime gameTime) {
             base.Update(gameTime);
-            var obj = GameOptions.Environment.Player;
-            CheckLight(obj);
+            CheckLight(GameOptions.Environment.Player);
         }
     }
 }

@@ -152,7 +152,7 @@ namespace Shadow_Thief.LevelComponents
             Rectangle source = new Rectangle((int)ConvertUnits.ToDisplayUnits(Position.X),
                                               (int)ConvertUnits.ToDisplayUnits(Position.Y),
                                               (int)ConvertUnits.ToDisplayUnits(size),
-                                              (int)(10));
+                                              10);
 
             spriteBatch.Draw(graphic, Position, source, Color.Brown, Rotation, new Vector2(ConvertUnits.ToDisplayUnits(size/2), 5),ConvertUnits.ToSimUnits(1), SpriteEffects.None,0);
 

@@ -90,8 +90,7 @@ namespace Shadow_Thief.LevelComponents
 
         private float AngleBetweenVectors(Vector2 a, Vector2 b)
         {
-            float theta = (float)Math.Atan2(a.Y - b.Y, a.X - b.X);
-            return theta;
+            return (float)Math.Atan2(a.Y - b.Y, a.X - b.X);
         }
         
 
@@ -124,7 +123,7 @@ namespace Shadow_Thief.LevelComponents
             Rectangle source = new Rectangle((int)ConvertUnits.ToDisplayUnits(Position.X), (int)ConvertUnits.ToDisplayUnits(Position.Y), (int)ConvertUnits.ToDisplayUnits(size), 10);
             // Origin at the source centre makes the sprite rotate about the body position. A scale
             // of ToSimUnits(1) draws the pixel-sized source in simulation units to match Position.
-            spriteBatch.Draw(graphic, Position, new Nullable<Rectangle>(source), Color.Brown, Rotation, new Vector2(ConvertUnits.ToDisplayUnits(size / 2), 5), ConvertUnits.ToSimUnits(1), SpriteEffects.None, 0);
+            spriteBatch.Draw(graphic, Position, source, Color.Brown, Rotation, new Vector2(ConvertUnits.ToDisplayUnits(size / 2), 5), ConvertUnits.ToSimUnits(1), SpriteEffects.None, 0);
         }
 
 

@@ -52,7 +52,7 @@ namespace Shadow_Thief.LevelComponents
 
         public override void Draw(SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(Image, new Vector2(this.Position.X, this.Position.Y),
+            spriteBatch.Draw(Image, this.Position,
                 null, Color.Black, Rotation, new Vector2(60, 15), .02f, SpriteEffects.None, 0);
         }
     }

@@ -98,7 +98,7 @@ namespace Shadow_Thief.LevelComponents
         public override void Draw(SpriteBatch spriteBatch, Texture2D image)
         {
             // Drawn at a fixed 0.02 scale around the image centre.
-            spriteBatch.Draw(image, Position, null, Color.White, Rotation, new Vector2(image.Width / 2, image.Height / 2), (float).02, SpriteEffects.None, 0);
+            spriteBatch.Draw(image, Position, null, Color.White, Rotation, new Vector2(image.Width / 2, image.Height / 2), .02f, SpriteEffects.None, 0);
         }
 
         public Boolean HasCollided()

@@ -94,7 +94,7 @@ namespace Shadow_Thief.LevelComponents
 
             // The threshold is 1000 display units converted to sim units, so it must stay in the
             // same units as Position.
-            if (distanceToPlayer < ConvertUnits.ToSimUnits((1000)))
+            if (distanceToPlayer < ConvertUnits.ToSimUnits(1000))
             {
                 visible = true;
             }

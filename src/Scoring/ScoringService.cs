@@ -543,12 +543,9 @@ namespace Shadow_Thief.Scoring
 
         public float CalculateScore(string player)
         {
-            float score = 0;
             // Uses the current level's counters only. Example: 1 death, 2 items, 45.5 s gives 200
             // - 10 + 200 - 45.5 = 344.5.
-            score = (float)(200 - curDeaths*10 + GetNumOfItems(false, null, player)*100 - GetTimePlayed(null,player));
-
-            return score;
+            return (float)(200 - curDeaths*10 + GetNumOfItems(false, null, player)*100 - GetTimePlayed(null,player));
         }
 
         public string GetRating(float score)
