@@ -108,7 +108,7 @@ namespace Shadow_Thief
             TransitionOffTime = TimeSpan.FromSeconds(transitionTime);
 
             //Camera w/ res, default gets 720p
-            camera = new Camera2D(new Vector2(1280, 720));
+            camera = new Camera2D(new Vector2(GameOptions.ScreenWidth, GameOptions.ScreenHeight));
             //Camera X,Y position
             camera.Position = ConvertUnits.ToSimUnits(new Vector2(GraphicsDeviceManager.DefaultBackBufferWidth / 2, GraphicsDeviceManager.DefaultBackBufferHeight / 2));
             //Camera zoom
@@ -117,8 +117,8 @@ namespace Shadow_Thief
 
             // Off-center orthographic projection with y flipped to match screen space for
             // 1280x720.
-            projection = Matrix.CreateOrthographicOffCenter(0f, 1280f,
-                720f, 0f, 0f, 1f);
+            projection = Matrix.CreateOrthographicOffCenter(0f, GameOptions.ScreenWidth,
+                GameOptions.ScreenHeight, 0f, 0f, 1f);
         
             //Default player location
             defaultPlayerLoc = ConvertUnits.ToSimUnits(new Vector2(0, 0));

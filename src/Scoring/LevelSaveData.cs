@@ -47,10 +47,10 @@ namespace Shadow_Thief.Scoring
         /// </summary>
         public LevelSaveData(int init)
         {
-            Stuns = new int[3];
-            StunsAtBestTime = new int[3];
-            GameModeCountsAtBestTime = new int[2];
-            GameModeCounts = new int[2];
+            Stuns = new int[(int)EnemyType.Length];
+            StunsAtBestTime = new int[(int)EnemyType.Length];
+            GameModeCountsAtBestTime = new int[(int)GameMode.Length];
+            GameModeCounts = new int[(int)GameMode.Length];
             IsCompleted = false;
             DeathCount = 0;
             // 0 means not yet timed, and StopTimer relies on this.

@@ -16,9 +16,9 @@ namespace Shadow_Thief.Scoring
         {
             // Array sizes must match the enums: 12 collectable types and 5 levels.
             GamerTag = gamerTag;
-            ItemsCollected = new int[12];
-            this.Levels = new LevelSaveData[5]; // 5 levels
-            for (int i = 0; i < 5; ++i) // initialize all levels w/ their data
+            ItemsCollected = new int[(int)CollectableType.Length];
+            this.Levels = new LevelSaveData[(int)PuzzleLevel.Length];
+            for (int i = 0; i < (int)PuzzleLevel.Length; ++i) // initialize all levels w/ their data
                 this.Levels[i] = new LevelSaveData(0);
             TotalGamePlayTime = 0;
         }

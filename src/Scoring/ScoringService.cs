@@ -117,7 +117,7 @@ namespace Shadow_Thief.Scoring
                     // so item indexing does not throw.
                     if (temp.ItemsCollected == null)
                     {
-                        temp.ItemsCollected = new int[12];
+                        temp.ItemsCollected = new int[(int)CollectableType.Length];
                     }
                     
                     // Returns true even when the loader found nothing, because storage was
@@ -323,9 +323,9 @@ namespace Shadow_Thief.Scoring
         private void ResetCurData()
         {
             curDeaths = 0;
-            curStuns = new int[3];
-            curModeSwitch = new int[2];
-            curItems = new int[12];
+            curStuns = new int[(int)EnemyType.Length];
+            curModeSwitch = new int[(int)GameMode.Length];
+            curItems = new int[(int)CollectableType.Length];
 
         }
 
@@ -651,7 +651,7 @@ namespace Shadow_Thief.Scoring
                 if (type == null)
                 {
                     int total = 0;
-                    for (int q = 0; q < 12; q++)
+                    for (int q = 0; q < (int)CollectableType.Length; q++)
                     {
                         total += curItems[q];
                     }
@@ -670,7 +670,7 @@ namespace Shadow_Thief.Scoring
                     if (type == null)
                     {
                         int total = 0;
-                        for (int q = 0; q < 12; q++)
+                        for (int q = 0; q < (int)CollectableType.Length; q++)
                         {
                             total += temp.ItemsCollected[q];
                         }
