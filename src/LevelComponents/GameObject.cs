@@ -40,8 +40,8 @@ namespace Shadow_Thief.LevelComponents
 
         public string Name;
 
-        private event GameObjectEventHandler EventOnMovementStateChange;
-        private event GameObjectEventHandler EventOnDirectionStateChange;
+        public event GameObjectEventHandler OnMovementStateChange;
+        public event GameObjectEventHandler OnDirectionStateChange;
 
         private MovementStates movementState = MovementStates.Standing;
         private MovementDirections direction = MovementDirections.Right;
@@ -75,70 +75,6 @@ namespace Shadow_Thief.LevelComponents
             this.OnDirectionStateChange += this.UpdateOnMovementStateChange;
             shadowlights = new List<Light1>();
             SleepingAllowed = true;
-        }
-
-
-        /// <summary>
-        /// The add accessor is lock-free. If another thread swapped the delegate between the read
-        /// and the CompareExchange, it retries with a freshly combined list.
-        /// </summary>
-        public event GameObjectEventHandler OnMovementStateChange
-        {
-            add
-            {
-                GameObjectEventHandler NewHandler;
-                GameObjectEventHandler OldHandler = EventOnMovementStateChange;
-
-                do
-                {
-                    NewHandler = OldHandler;
-                    GameObjectEventHandler NewHandlerList = (GameObjectEventHandler)System.Delegate.Combine(NewHandler, value);
-                    OldHandler = System.Threading.Interlocked.CompareExchange<GameObjectEventHandler>(ref EventOnMovementStateChange, NewHandlerList, NewHandler);
-                } while (OldHandler != NewHandler);
-            }
-            remove
-            {
-                GameObjectEventHandler NewHandler;
-                GameObjectEventHandler OldHandler = EventOnMovementStateChange;
-
-                do
-                {
-                    NewHandler = OldHandler;
-                    GameObjectEventHandler NewHandlerList = (GameObjectEventHandler)System.Delegate.Remove(NewHandler, value);
-                    OldHandler = System.Threading.Interlocked.CompareExchange<GameObjectEventHandler>(ref EventOnMovementStateChange, NewHandlerList, NewHandler);
-                } while (OldHandler != NewHandler);
-            }
-        }
-
-        /// <summary>
-        /// Same lock-free retry pattern as OnMovementStateChange.
-        /// </summary>
-        public event GameObjectEventHandler OnDirectionStateChange
-        {
-            add
-            {
-                GameObjectEventHandler NewHandler;
-                GameObjectEventHandler OldHandler = EventOnDirectionStateChange;
-
-                do
-                {
-                    NewHandler = OldHandler;
-                    GameObjectEventHandler NewHandlerList = (GameObjectEventHandler)System.Delegate.Combine(NewHandler, value);
-                    OldHandler = System.Threading.Interlocked.CompareExchange<GameObjectEventHandler>(ref EventOnDirectionStateChange, NewHandlerList, NewHandler);
-                } while (OldHandler != NewHandler);
-            }
-            remove
-            {
-                GameObjectEventHandler NewHandler;
-                GameObjectEventHandler OldHandler = EventOnDirectionStateChange;
-
-                do
-                {
-                    NewHandler = OldHandler;
-                    GameObjectEventHandler NewHandlerList = (GameObjectEventHandler)System.Delegate.Remove(NewHandler, value);
-                    OldHandler = System.Threading.Interlocked.CompareExchange<GameObjectEventHandler>(ref EventOnDirectionStateChange, NewHandlerList, NewHandler);
-                } while (OldHandler != NewHandler);
-            }
         }
 
 
@@ -184,9 +120,9 @@ namespace Shadow_Thief.LevelComponents
                 // The field is assigned before the event is raised, so handlers see the new state.
                 // The event is raised even when the value has not changed.
                 movementState = value;
-                if (this.EventOnMovementStateChange != null)
+                if (this.OnMovementStateChange != null)
                 {
-                    this.EventOnMovementStateChange(this, new GameObjectEventArgs(this.MovementState, this.Direction));
+                    this.OnMovementStateChange(this, new GameObjectEventArgs(this.MovementState, this.Direction));
                 }
             }
         }
@@ -199,9 +135,9 @@ namespace Shadow_Thief.LevelComponents
                 // The field is assigned before the event is raised, so handlers see the new
                 // direction. The event is raised even when the value has not changed.
                 direction = value;
-                if (this.EventOnDirectionStateChange != null)
+                if (this.OnDirectionStateChange != null)
                 {
-                    this.EventOnDirectionStateChange(this, new GameObjectEventArgs(this.MovementState, this.Direction));
+                    this.OnDirectionStateChange(this, new GameObjectEventArgs(this.MovementState, this.Direction));
                 }
             }
         }
