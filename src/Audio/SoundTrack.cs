@@ -13,7 +13,6 @@ namespace Shadow_Thief.Audio
         #region Fields
         public const int NUMBER_OF_TRACKS = 1;
 
-        #region MERGE
         static SoundBank sounds;
 
         static Cue currentCue;
@@ -21,7 +20,6 @@ namespace Shadow_Thief.Audio
         public static int CurrentTrack;
 
         public static bool EnableSoundTrack;
-        #endregion
 
         #endregion
 
