@@ -62,7 +62,7 @@ namespace Shadow_Thief
             TransitionOnTime = TimeSpan.FromSeconds(0.2);
             TransitionOffTime = TimeSpan.FromSeconds(0.2);
 
-            // The true argument presumably makes these fire on a fresh press only, so a held
+            // The true argument makes these fire on a fresh press only, so a held
             // button does not repeat.
             menuSelect = new InputAction(
                 new Buttons[] { Buttons.A, Buttons.Start },

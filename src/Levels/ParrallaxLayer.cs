@@ -21,7 +21,7 @@ using FarseerPhysics.Controllers;
 namespace Shadow_Thief.Levels
 {
     /// <summary>
-    /// One background layer. The distance value is presumably used for parallax scrolling, and the
+    /// One background layer. The distance value is used for parallax scrolling, and the
     /// remaining fields mirror SpriteBatch.Draw arguments.
     /// </summary>
     public struct ParrallaxLayer
