@@ -12,7 +12,7 @@ using Environment = Shadow_Thief.Environment;
 namespace ShadowThief.Tests
 {
     /// <summary>
-    /// The jobs inside a level, played with the pad stand-in: dying and coming back at the last
+    /// Play inside a level, with the pad stand-in: dying and coming back at the last
     /// checkpoint, collecting, guards, crates and tutorial signs. Ground tops are at Y 10.
     /// </summary>
     public class LevelTests
