@@ -16,7 +16,7 @@ namespace Microsoft.Xna.Framework
             cos = cos / divide;
             // Rounding can push the cosine just past 1 for parallel vectors, so it is clamped
             // before Acos.
-            cos = Math.Max(-1.0, Math.Min(1.0, cos));
+            cos = Math.Clamp(cos, -1.0, 1.0);
             return (float)(180 / Math.PI * Math.Acos(cos));
         }
         public static float Dot(this Vector2 v1, Vector2 v2)
